@@ -11,7 +11,6 @@ using System.Runtime.InteropServices;
 using System.Collections;
 
 using SELVARIA.AuthorPoint.APException;
-using SELVARIA.AuthorPoint.Engine.TimeLine;
 #endregion
 namespace SELVARIA.AuthorPoint.Lite
 {

@@ -1,14 +1,11 @@
 using System;
 using System.Windows.Forms;
-using SELVARIA.APLC;
 using System.Resources;
 using System.IO;
 using System.Xml;
 using System.Threading;
-using SELVARIA.APLO;
 using Microsoft.Win32;
 using System.Collections;
-using TabStrip;
 using SELVARIA.AuthorPoint.APException;
 
 namespace SELVARIA.AuthorPoint.Lite

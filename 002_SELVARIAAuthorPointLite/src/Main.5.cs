@@ -13,10 +13,8 @@ using System.Web;
 using System.Windows.Forms;
 using System.Xml;
 using SELVARIA.AuthorPoint.APException;
-using AG.AuthorStream;
-using AG.PfsRich;
+using SELVARIA.AuthorPoint.Common;
 using Ionic.Zip;
-using ImageConverter = AG.Common.Convert.ColorConverter;
 namespace SELVARIA.AuthorPoint.Lite
 {
     /// <summary>

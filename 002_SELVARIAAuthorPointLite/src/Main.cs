@@ -156,12 +156,6 @@ namespace SELVARIA.AuthorPoint.Lite
         [DllImport("user32.dll", EntryPoint = "IsIconic")]
         private static extern bool IsIconic(int hWnd);
 
-        [DllImport("user32.dll", EntryPoint = "FindWindow")]
-        private static extern int FindWindow(string lpClassName, string lpWindowName);
-
-        [DllImport("user32.dll", EntryPoint = "FindWindow")]
-        private static extern int FindWindow(int lpClassName, string lpWindowName);
-
         [DllImport("user32.dll", EntryPoint = "ShowWindow")]
         private static extern int ShowWindow(int hWnd, int nCmdWindow);
         #endregion

@@ -46,6 +46,15 @@ namespace SELVARIA.AuthorPoint.Lite.Tests
             return main;
         }
 
+        /// <summary>
+        /// Starts the stand-in servers (stubs/ShareServers) on the port of http_proxy, with an empty
+        /// store of their own; disposing the result stops them.
+        /// </summary>
+        public static StandInServers StartServers()
+        {
+            return new StandInServers();
+        }
+
         public static T Get<T>(object target, string field)
         {
             return (T)target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(target);
@@ -135,6 +144,30 @@ namespace SELVARIA.AuthorPoint.Lite.Tests
         {
             Directory.CreateDirectory(Path.GetDirectoryName(path));
             using (Bitmap image = new Bitmap(width, height)) image.Save(path, ImageFormat.Jpeg);
+        }
+    }
+
+    internal class StandInServers : IDisposable
+    {
+        private readonly System.Diagnostics.Process server;
+        public readonly int Port = new Uri(Environment.GetEnvironmentVariable("http_proxy")).Port;
+        public readonly string Store = Path.Combine(Path.GetTempPath(), "aplite-store-" + Guid.NewGuid().ToString("N"));
+
+        public StandInServers()
+        {
+            string script = Path.Combine(Path.GetDirectoryName(typeof(Harness).Assembly.Location), "../stubs/ShareServers/share_servers.py");
+            server = System.Diagnostics.Process.Start("/usr/bin/python3", "\"" + script + "\" --port " + Port + " --ftp-port " + (Port + 1) + " --store \"" + Store + "\"");
+            Harness.WaitUntil(delegate
+            {
+                try { using (new System.Net.Sockets.TcpClient("127.0.0.1", Port)) return true; }
+                catch (System.Net.Sockets.SocketException) { return false; }
+            });
+        }
+
+        public void Dispose()
+        {
+            server.Kill();
+            server.WaitForExit();
         }
     }
 

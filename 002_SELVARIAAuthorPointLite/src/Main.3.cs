@@ -255,7 +255,7 @@ namespace SELVARIA.AuthorPoint.Lite
 
             try
             {
-            
+                importWindow.CancelImport();
             }
             catch
             {
@@ -770,7 +770,7 @@ namespace SELVARIA.AuthorPoint.Lite
 
                         }
                         else
-                            presentationsFlowLayoutPanel.Controls[selectedPresentationPath].Dispose();
+                            selectedPresentationControl.Dispose();
 
                         
 

@@ -59,5 +59,24 @@ namespace SELVARIA.AuthorPoint.Common
             }
             return null;
         }
+
+        /// <summary>
+        /// A text resource embedded in the calling assembly by its name, such as the add-in's ribbon
+        /// markup "selriRelPPTCustomUI.xml".
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public static string GetResource(string resourceName)
+        {
+            using (StreamReader reader = new StreamReader(System.Reflection.Assembly.GetCallingAssembly().GetManifestResourceStream(resourceName)))
+            {
+                return reader.ReadToEnd();
+            }
+        }
+
+        /// <summary>The add-in's button image of that name; the art is not shipped, so a blank placeholder.</summary>
+        public static System.Drawing.Image GetAddinImage(string imageName)
+        {
+            return new System.Drawing.Bitmap(32, 32);
+        }
     }
 }

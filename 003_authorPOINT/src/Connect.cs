@@ -10,6 +10,7 @@ using Extensibility;
 using Microsoft.Win32;
 
 using SELVARIA.AuthorPoint.Lite;
+using SELVARIA.AuthorPoint.Common;
 
 using PowerPointInterop = Microsoft.Office.Interop.PowerPoint;
 using OfficeCore = Microsoft.Office.Core;
@@ -203,6 +204,55 @@ namespace authorPOINT
 
         public void OnBeginShutdown(ref Array custom)
         {
+        }
+
+        /// <summary>
+        /// Hosts below version 12 have no ribbon: the add-in's commands go on the "authorPOINT Lite"
+        /// toolbar and on an "authorPOINT Lite" menu of the host's menu bar instead, the upgrade
+        /// entries only while the upgrade is offered.
+        /// </summary>
+        public void OnStartupComplete(ref Array custom)
+        {
+            if (Convert.ToDouble(version) >= 12)
+            {
+                return;
+            }
+
+            appCommandBars = (OfficeCore.CommandBars)applicationObject.GetType().InvokeMember("CommandBars", BindingFlags.GetProperty, null, applicationObject, null);
+
+            OfficeCore.CommandBar toolbar = appCommandBars.Add("authorPOINT Lite");
+            sendToAPLiteToolbar = AddButton(toolbar.Controls, "Send to aP Lite", new OfficeCore._CommandBarButtonEvents_ClickEventHandler(this.sendToAPLiteMenu_Click));
+            aPLiteShareToolbar = AddButton(toolbar.Controls, "Share Online", new OfficeCore._CommandBarButtonEvents_ClickEventHandler(this.aPLiteShareMenu_Click));
+            if (showHideUpgrade)
+            {
+                aPLiteUpgradeNowToolbar = AddButton(toolbar.Controls, "Upgrade Now", new OfficeCore._CommandBarButtonEvents_ClickEventHandler(this.aPLiteUpgradeNowMenu_Click));
+            }
+            toolbar.Visible = true;
+
+            OfficeCore.CommandBarPopup menu = (OfficeCore.CommandBarPopup)appCommandBars.ActiveMenuBar.Controls.Add(OfficeCore.MsoControlType.msoControlPopup);
+            menu.Caption = "authorPOINT Lite";
+            sendToAPLiteMenu = AddButton(menu.Controls, "Send to aP Lite", new OfficeCore._CommandBarButtonEvents_ClickEventHandler(this.sendToAPLiteMenu_Click));
+            aPLiteShareMenu = AddButton(menu.Controls, "Share Online", new OfficeCore._CommandBarButtonEvents_ClickEventHandler(this.aPLiteShareMenu_Click));
+            openAPLiteMenu = AddButton(menu.Controls, "Open aP Lite", new OfficeCore._CommandBarButtonEvents_ClickEventHandler(this.openAPLiteMenu_Click));
+            aPLiteSettingsMenu = AddButton(menu.Controls, "Settings", new OfficeCore._CommandBarButtonEvents_ClickEventHandler(this.aPLiteSettingsMenu_Click));
+            aPLiteUpdatesMenu = AddButton(menu.Controls, "Check for Updates", new OfficeCore._CommandBarButtonEvents_ClickEventHandler(this.aPLiteUpdatesMenu_Click));
+            if (showHideUpgrade)
+            {
+                aPLiteUpgradeNowMenu = AddButton(menu.Controls, "Upgrade Now", new OfficeCore._CommandBarButtonEvents_ClickEventHandler(this.aPLiteUpgradeNowMenu_Click));
+                aPLiteWhyUpgradeMenu = AddButton(menu.Controls, "Why Upgrade?", new OfficeCore._CommandBarButtonEvents_ClickEventHandler(this.aPLiteWhyUpgradeMenu_Click));
+            }
+            aPLiteWorkingMenu = AddButton(menu.Controls, "How does it work?", new OfficeCore._CommandBarButtonEvents_ClickEventHandler(this.aPLiteWorkingMenu_Click));
+            aPLiteHelpMenu = AddButton(menu.Controls, "Online Help", new OfficeCore._CommandBarButtonEvents_ClickEventHandler(this.aPLiteHelpMenu_Click));
+            aPLiteExperienceMenu = AddButton(menu.Controls, "Customer Experience", new OfficeCore._CommandBarButtonEvents_ClickEventHandler(this.aPLiteExperienceMenu_Click));
+            aPLiteAboutMenu = AddButton(menu.Controls, "About authorPOINT Lite", new OfficeCore._CommandBarButtonEvents_ClickEventHandler(this.aPLiteAboutMenu_Click));
+        }
+
+        private static OfficeCore.CommandBarButton AddButton(OfficeCore.CommandBarControls controls, string caption, OfficeCore._CommandBarButtonEvents_ClickEventHandler click)
+        {
+            OfficeCore.CommandBarButton button = (OfficeCore.CommandBarButton)controls.Add(OfficeCore.MsoControlType.msoControlButton);
+            button.Caption = caption;
+            button.Click += click;
+            return button;
         }
 
         #endregion
@@ -553,7 +603,9 @@ namespace authorPOINT
 
                  if (!viewOpenAuthorpointLite)
                  {
-                     System.Diagnostics.Process.Start(commonObject.ProductInstallPath + "\\aPLite.exe");
+                     // Joined with the system separator: under Mono a backslash would hide the install
+                     // folder from the started program, which then cannot find its libraries.
+                     System.Diagnostics.Process.Start(System.IO.Path.Combine(commonObject.ProductInstallPath, "aPLite.exe"));
                  }
              }
              catch
@@ -634,11 +686,11 @@ namespace authorPOINT
 
                  if (sharingServer == "authorSTREAM")
                  {
-                     this.uploadOptions = new Upload(Common.SharingServer.AS);
+                     this.uploadOptions = new Upload(Common.SharingServer.authorSTREAM);
                  }
                  else
                  {
-                     this.uploadOptions = new Upload(Common.SharingServer.WZ);
+                     this.uploadOptions = new Upload(Common.SharingServer.WizIQ);
                  }
 
                  this.shareObject = new NewUploadShare(this.commonObject, this.uploadOptions);
@@ -648,7 +700,7 @@ namespace authorPOINT
                  // when a default user exists.
                  if (this.userName == "")
                  {
-                     this.shareObject.SetView(NewUploadShare.ViewMode.AnonymousMode);
+                     this.shareObject.SetView(NewUploadShare.ViewMode.ValidateUser);
                  }
                  else
                  {
@@ -656,11 +708,11 @@ namespace authorPOINT
                      this.uploadOptions.LoginPassword = this.userPassword;
                      if (!this.uploadOptions.ValidateUser())
                      {
-                         this.shareObject.SetView(NewUploadShare.ViewMode.AnonymousMode);
+                         this.shareObject.SetView(NewUploadShare.ViewMode.ValidateUser);
                      }
                      else
                      {
-                         this.shareObject.SetView(NewUploadShare.ViewMode.ValidUserMode);
+                         this.shareObject.SetView(NewUploadShare.ViewMode.Normal);
                          this.shareObject.UserMailId = this.userName;
 
                      }
@@ -670,11 +722,11 @@ namespace authorPOINT
 
                  if (sharingServer == "authorSTREAM")
                  {
-                     this.shareObject.UploadShareServer = NewUploadShare.UploadServer.AS;
+                     this.shareObject.UploadShareServer = NewUploadShare.UploadServer.authorstream;
                  }
                  else
                  {
-                     this.shareObject.UploadShareServer = NewUploadShare.UploadServer.WZ;
+                     this.shareObject.UploadShareServer = NewUploadShare.UploadServer.wiziq;
                  }
                  this.shareObject.ConfigObject = this.configSettings;
                  this.shareObject.LoadPPTFileInfo(this.powerPointfilePath);

@@ -1,0 +1,293 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using System.Xml;
+using authorPOINT;
+using Extensibility;
+using Microsoft.Office.Core;
+using Microsoft.Win32;
+using Xunit;
+using PowerPoint = Microsoft.Office.Interop.PowerPoint;
+
+namespace SELVARIA.AuthorPoint.Lite.Tests
+{
+    /// <summary>Issue 7: the add-in, driven as the host drives it (connect, then ribbon callbacks or command-bar clicks).</summary>
+    public class AddinTests
+    {
+        private static readonly RibbonButton Button = new RibbonButton();
+
+        private static Connect Load(PowerPoint.Application host)
+        {
+            Array custom = new object[0];
+            Connect connect = new Connect();
+            connect.OnConnection(host, ext_ConnectMode.ext_cm_Startup, null, ref custom);
+            connect.OnStartupComplete(ref custom);
+            return connect;
+        }
+
+        private static PowerPoint.Application Host(string version, string file)
+        {
+            return new PowerPoint.Application(version, new PowerPoint.Presentation(file));
+        }
+
+        private static string Deck(string name)
+        {
+            string deck = Path.Combine(Path.GetTempPath(), "decks " + Guid.NewGuid().ToString("N"), name);
+            Directory.CreateDirectory(Path.GetDirectoryName(deck));
+            File.WriteAllText(deck, "presentation");
+            return deck;
+        }
+
+        private static string Converter
+        {
+            get { return new Common().ProductInstallPath + "\\SendToaPLite.exe"; }
+        }
+
+        /// <summary>
+        /// The arguments of each running process started as the given program (Connect keeps no
+        /// Process: /proc tells), by process id.
+        /// </summary>
+        private static Dictionary<int, string> Started(string program)
+        {
+            Dictionary<int, string> started = new Dictionary<int, string>();
+            foreach (string folder in Directory.GetDirectories("/proc"))
+            {
+                int id;
+                string[] command;
+                try { command = File.ReadAllText(folder + "/cmdline").Split('\0'); }
+                catch (IOException) { continue; }
+                int at = Array.IndexOf(command, program);
+                if (at >= 0 && int.TryParse(Path.GetFileName(folder), out id)) started[id] = string.Join("|", command, at + 1, command.Length - at - 2);
+            }
+            return started;
+        }
+
+        /// <summary>Waits for one start of the program, sees it keep running, ends it and returns its arguments.</summary>
+        private static string StartedOnce(string program)
+        {
+            Harness.WaitUntil(() => Started(program).Count == 1);
+            Harness.Pump(2000);
+            Assert.Single(Started(program));
+            foreach (KeyValuePair<int, string> process in Started(program))
+            {
+                System.Diagnostics.Process.GetProcessById(process.Key).Kill();
+                return process.Value;
+            }
+            return null;
+        }
+
+        [Fact]
+        public void RibbonCallbacksExistAndTheUpgradeGroupShowsWhileTheAddinKeyIsAbsent()
+        {
+            Harness.ClearUserData();
+            PowerPoint.Application host = Host("16.0", null);
+            Connect connect = Load(host);
+            XmlDocument markup = new XmlDocument();
+            markup.LoadXml(((IRibbonExtensibility)connect).GetCustomUI("Microsoft.PowerPoint.Presentation"));
+            XmlNodeList callbacks = markup.SelectNodes("//@onLoad|//@loadImage|//@onAction|//@onChange|//@getVisible");
+            Assert.Equal(18, callbacks.Count);
+            foreach (XmlAttribute callback in callbacks) Assert.NotNull(typeof(Connect).GetMethod(callback.Value));
+            Assert.Empty(host.CommandBars.ActiveMenuBar.Controls);
+            Assert.True(connect.ShowUpgrade(Button));
+            string addinKey = "Software\\Microsoft\\Office\\PowerPoint\\Addins\\selriRelPPT.Connect";
+            Registry.LocalMachine.CreateSubKey(addinKey).Close();
+            try
+            {
+                Assert.False(Load(host).ShowUpgrade(Button));
+            }
+            finally
+            {
+                Registry.LocalMachine.DeleteSubKeyTree(addinKey);
+            }
+        }
+
+        [Fact]
+        public void OlderHostGetsAWiredToolbarAndMenuAndUnloadingRemovesTheToolbar()
+        {
+            Harness.ClearUserData();
+            PowerPoint.Application host = Host("11.0", null);
+            Connect connect = Load(host);
+            CommandBar toolbar = host.CommandBars["authorPOINT Lite"];
+            Assert.True(toolbar.Visible);
+            List<string> captions = new List<string>();
+            foreach (CommandBarControl control in host.CommandBars.ActiveMenuBar.Controls)
+            {
+                foreach (CommandBarControl item in ((CommandBarPopup)control).Controls) captions.Add(control.Caption + "/" + item.Caption);
+            }
+            foreach (CommandBarControl control in toolbar.Controls) captions.Add(control.Caption);
+            Assert.Equal(14, captions.Count);
+            Assert.Contains("authorPOINT Lite/Why Upgrade?", captions);
+            foreach (FieldInfo field in typeof(Connect).GetFields(BindingFlags.NonPublic | BindingFlags.Instance))
+            {
+                if (field.FieldType != typeof(CommandBarButton)) continue;
+                Delegate click = Harness.Get<Delegate>(field.GetValue(connect), "Click");
+                Assert.Equal(field.Name.Replace("Toolbar", "Menu") + "_Click", click.Method.Name);
+            }
+            using (Dialogs dialogs = new Dialogs(DialogResult.No))
+            {
+                Harness.Get<CommandBarButton>(connect, "sendToAPLiteToolbar").Execute();
+                Assert.Contains("in order to send it", dialogs.Last);
+            }
+
+            CommandBar tools = host.CommandBars.Add("Tools");
+            foreach (string entry in new string[] { "authorPOINT Lite/ChangeView", "authorPOINT Lite/Convert", "Macro/ChangeView", "authorPOINT Lite/ChangeView" })
+            {
+                CommandBarControl control = tools.Controls.Add(MsoControlType.msoControlButton);
+                control.Caption = entry.Split('/')[0];
+                control.OnAction = entry.Split('/')[1];
+            }
+            connect.AutoExit();
+            captions.Clear();
+            foreach (CommandBarControl control in tools.Controls) captions.Add(control.Caption + "/" + control.OnAction);
+            Assert.Equal(new string[] { "authorPOINT Lite/Convert", "Macro/ChangeView" }, captions);
+
+            Array custom = new object[0];
+            connect.OnDisconnection(ext_DisconnectMode.ext_dm_UserClosed, ref custom);
+            Assert.Throws<ArgumentException>(() => host.CommandBars["authorPOINT Lite"]);
+        }
+
+        [Fact]
+        public void SendToApLiteStartsTheConverterWithTheQuotedPathAndAsksToSaveAnUnsavedOne()
+        {
+            Harness.ClearUserData();
+            string deck = Deck("deck one.ppt");
+            Load(Host("16.0", deck)).SendToApLite(Button);
+            string folder = Path.GetDirectoryName(deck);
+            Assert.Equal(folder + "\\deck one.ppt", StartedOnce(Converter));
+
+            PowerPoint.Application host = Host("11.0", null);
+            Connect connect = Load(host);
+            using (Dialogs dialogs = new Dialogs(DialogResult.No, DialogResult.Yes))
+            using (Windows windows = new Windows(Path.Combine(folder, "saved.ppt")))
+            {
+                connect.SendToApLite(Button);
+                Assert.Contains("Please save the PowerPoint file in order to send it.", dialogs.Last);
+                Assert.Equal("", host.ActivePresentation.Path);
+                connect.SendToApLite(Button);
+                Assert.Equal(new string[] { "SaveFileDialog PowerPoint Files|*.ppt;*.pps" }, windows.Opened);
+            }
+            Assert.Equal(folder + "\\saved.ppt", StartedOnce(Converter));
+            Assert.True(File.Exists(Path.Combine(folder, "saved.ppt")));
+            using (new Dialogs(DialogResult.Yes))
+            using (Windows windows = new Windows(null))
+            {
+                Load(Host("12.0", null)).SendToApLite(Button);
+                Assert.Equal(new string[] { "SaveFileDialog PowerPoint Files|*.ppt;*.pps;*.pptx;*.ppsx" }, windows.Opened);
+            }
+        }
+
+        [Fact]
+        public void OpenApLiteStartsItFromTheInstallFolder()
+        {
+            Harness.ClearUserData();
+            Load(Host("16.0", null)).OpenAPLite(Button);
+            Assert.Equal("", StartedOnce(Path.Combine(new Common().ProductInstallPath, "aPLite.exe")));
+        }
+
+        [Fact]
+        public void ShareOnlineRefusesPptxAndOpensUploadAndShareForAPpt()
+        {
+            Harness.ClearUserData();
+            using (Dialogs dialogs = new Dialogs())
+            {
+                Load(Host("16.0", Deck("deck.pptx"))).ShareOnline(Button);
+                Assert.Contains("does not allow sharing of PowerPoint files \r\n with .pptx or .ppsx extensions", dialogs.Last);
+            }
+            string deck = Deck("deck.ppt");
+            Connect connect = Load(Host("16.0", deck));
+            using (Harness.StartServers())
+            {
+                connect.ShareOnline(Button);
+                Harness.WaitUntil(() => Harness.FindForm("Upload and Share") != null);
+            }
+            Assert.Equal(Path.GetDirectoryName(deck) + "\\deck.ppt", Harness.Get<string>(connect, "powerPointfilePath"));
+            NewUploadShare share = Harness.Get<NewUploadShare>(connect, "shareObject");
+            share.Invoke(new MethodInvoker(share.Close));
+        }
+
+        [Fact]
+        public void SettingsAboutCustomerExperienceAndUpdatesOpenTheirWindows()
+        {
+            Harness.ClearUserData();
+            Connect connect = Load(Host("16.0", null));
+            using (Windows windows = new Windows(null))
+            {
+                connect.SetOptions(Button);
+                connect.ShowAccountSettings(Button);
+                connect.ShowAbout(Button);
+                connect.ShowCustomerExperience(Button);
+                Assert.Equal(new string[] { "Options", "Options", "AboutUs", "CustomerInfo" }, windows.Opened);
+            }
+            using (Harness.StartServers())
+            using (Dialogs dialogs = new Dialogs())
+            {
+                connect.CheckForUpdates(Button);
+                Harness.WaitUntil(() => dialogs.Last.StartsWith("Updates: "));
+            }
+        }
+
+        [Fact]
+        public void UserNameAndPasswordBoxesKeepTrimmedText()
+        {
+            Connect connect = new Connect();
+            connect.SetUserName(Button, " ann@example.com  ");
+            connect.SetPassword(Button, "  secret ");
+            Assert.Equal("ann@example.com", Harness.Get<string>(connect, "userName"));
+            Assert.Equal("secret", Harness.Get<string>(connect, "userPassword"));
+        }
+    }
+
+    internal class RibbonButton : IRibbonControl
+    {
+    }
+
+    /// <summary>
+    /// Closes each window that opens meanwhile (message boxes are Dialogs' part) and keeps its class
+    /// name; a save dialog is kept with its filter and answered with the given file, or cancelled.
+    /// </summary>
+    internal class Windows : IDisposable
+    {
+        private readonly List<Form> before = Harness.OpenForms();
+        private readonly Timer timer = new Timer();
+        public readonly List<string> Opened = new List<string>();
+
+        public Windows(string saveAs)
+        {
+            timer.Interval = 50;
+            timer.Tick += delegate { CloseNew(saveAs); };
+            timer.Start();
+        }
+
+        private void CloseNew(string saveAs)
+        {
+            foreach (Form form in Harness.OpenForms())
+            {
+                if (!form.Visible || before.Contains(form) || form.GetType().Name == "MessageBoxForm") continue;
+                before.Add(form);
+                if (form.GetType().Name != "DialogForm")
+                {
+                    Opened.Add(form.GetType().Name);
+                    form.BeginInvoke(new MethodInvoker(form.Close));
+                    continue;
+                }
+                FileDialog dialog = (FileDialog)Harness.Get<CommonDialog>(form, "owner");
+                Opened.Add(dialog.GetType().Name + " " + dialog.Filter);
+                ((ComboBox)Field("fileNameComboBox").GetValue(dialog)).Text = saveAs;
+                ((Button)Field(saveAs == null ? "cancelButton" : "openSaveButton").GetValue(dialog)).PerformClick();
+            }
+        }
+
+        /// <summary>A control of Mono's file dialog (declared on FileDialog, which Harness.Get does not reach).</summary>
+        private static FieldInfo Field(string name)
+        {
+            return typeof(FileDialog).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance);
+        }
+
+        public void Dispose()
+        {
+            timer.Dispose();
+        }
+    }
+}

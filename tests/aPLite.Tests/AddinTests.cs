@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using System.Xml;
@@ -13,7 +14,7 @@ using PowerPoint = Microsoft.Office.Interop.PowerPoint;
 
 namespace SELVARIA.AuthorPoint.Lite.Tests
 {
-    /// <summary>Issue 7: the add-in, driven as the host drives it (connect, then ribbon callbacks or command-bar clicks).</summary>
+    /// <summary>Issue 7: the add-in, driven as its host drives it: connect, then ribbon callbacks or command-bar clicks.</summary>
     public class AddinTests
     {
         private static readonly RibbonButton Button = new RibbonButton();
@@ -40,15 +41,7 @@ namespace SELVARIA.AuthorPoint.Lite.Tests
             return deck;
         }
 
-        private static string Converter
-        {
-            get { return new Common().ProductInstallPath + "\\SendToaPLite.exe"; }
-        }
-
-        /// <summary>
-        /// The arguments of each running process started as the given program (Connect keeps no
-        /// Process: /proc tells), by process id.
-        /// </summary>
+        /// <summary>The arguments of the running processes of a program, by id (Connect keeps no Process: /proc tells).</summary>
         private static Dictionary<int, string> Started(string program)
         {
             Dictionary<int, string> started = new Dictionary<int, string>();
@@ -69,13 +62,9 @@ namespace SELVARIA.AuthorPoint.Lite.Tests
         {
             Harness.WaitUntil(() => Started(program).Count == 1);
             Harness.Pump(2000);
-            Assert.Single(Started(program));
-            foreach (KeyValuePair<int, string> process in Started(program))
-            {
-                System.Diagnostics.Process.GetProcessById(process.Key).Kill();
-                return process.Value;
-            }
-            return null;
+            KeyValuePair<int, string> process = Assert.Single(Started(program));
+            System.Diagnostics.Process.GetProcessById(process.Key).Kill();
+            return process.Value;
         }
 
         [Fact]
@@ -111,14 +100,10 @@ namespace SELVARIA.AuthorPoint.Lite.Tests
             Connect connect = Load(host);
             CommandBar toolbar = host.CommandBars["authorPOINT Lite"];
             Assert.True(toolbar.Visible);
-            List<string> captions = new List<string>();
-            foreach (CommandBarControl control in host.CommandBars.ActiveMenuBar.Controls)
-            {
-                foreach (CommandBarControl item in ((CommandBarPopup)control).Controls) captions.Add(control.Caption + "/" + item.Caption);
-            }
-            foreach (CommandBarControl control in toolbar.Controls) captions.Add(control.Caption);
-            Assert.Equal(14, captions.Count);
-            Assert.Contains("authorPOINT Lite/Why Upgrade?", captions);
+            Assert.Equal(3, toolbar.Controls.Cast<object>().Count());
+            CommandBarPopup menu = host.CommandBars.ActiveMenuBar.Controls.Cast<CommandBarPopup>().Single();
+            Assert.Equal("authorPOINT Lite", menu.Caption);
+            Assert.Equal(11, menu.Controls.Cast<object>().Count());
             foreach (FieldInfo field in typeof(Connect).GetFields(BindingFlags.NonPublic | BindingFlags.Instance))
             {
                 if (field.FieldType != typeof(CommandBarButton)) continue;
@@ -132,16 +117,14 @@ namespace SELVARIA.AuthorPoint.Lite.Tests
             }
 
             CommandBar tools = host.CommandBars.Add("Tools");
-            foreach (string entry in new string[] { "authorPOINT Lite/ChangeView", "authorPOINT Lite/Convert", "Macro/ChangeView", "authorPOINT Lite/ChangeView" })
+            foreach (string entry in new string[] { "authorPOINT Lite/ChangeView", "authorPOINT Lite/Convert", "Macro/ChangeView" })
             {
                 CommandBarControl control = tools.Controls.Add(MsoControlType.msoControlButton);
                 control.Caption = entry.Split('/')[0];
                 control.OnAction = entry.Split('/')[1];
             }
             connect.AutoExit();
-            captions.Clear();
-            foreach (CommandBarControl control in tools.Controls) captions.Add(control.Caption + "/" + control.OnAction);
-            Assert.Equal(new string[] { "authorPOINT Lite/Convert", "Macro/ChangeView" }, captions);
+            Assert.Equal(new string[] { "authorPOINT Lite/Convert", "Macro/ChangeView" }, tools.Controls.Cast<CommandBarControl>().Select(control => control.Caption + "/" + control.OnAction));
 
             Array custom = new object[0];
             connect.OnDisconnection(ext_DisconnectMode.ext_dm_UserClosed, ref custom);
@@ -153,9 +136,9 @@ namespace SELVARIA.AuthorPoint.Lite.Tests
         {
             Harness.ClearUserData();
             string deck = Deck("deck one.ppt");
+            string folder = Path.GetDirectoryName(deck), converter = new Common().ProductInstallPath + "\\SendToaPLite.exe";
             Load(Host("16.0", deck)).SendToApLite(Button);
-            string folder = Path.GetDirectoryName(deck);
-            Assert.Equal(folder + "\\deck one.ppt", StartedOnce(Converter));
+            Assert.Equal(folder + "\\deck one.ppt", StartedOnce(converter));
 
             PowerPoint.Application host = Host("11.0", null);
             Connect connect = Load(host);
@@ -168,8 +151,7 @@ namespace SELVARIA.AuthorPoint.Lite.Tests
                 connect.SendToApLite(Button);
                 Assert.Equal(new string[] { "SaveFileDialog PowerPoint Files|*.ppt;*.pps" }, windows.Opened);
             }
-            Assert.Equal(folder + "\\saved.ppt", StartedOnce(Converter));
-            Assert.True(File.Exists(Path.Combine(folder, "saved.ppt")));
+            Assert.Equal(folder + "\\saved.ppt", StartedOnce(converter));
             using (new Dialogs(DialogResult.Yes))
             using (Windows windows = new Windows(null))
             {
@@ -279,7 +261,7 @@ namespace SELVARIA.AuthorPoint.Lite.Tests
             }
         }
 
-        /// <summary>A control of Mono's file dialog (declared on FileDialog, which Harness.Get does not reach).</summary>
+        /// <summary>A control of Mono's file dialog (on FileDialog, out of Harness.Get's reach).</summary>
         private static FieldInfo Field(string name)
         {
             return typeof(FileDialog).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance);

@@ -463,6 +463,10 @@ namespace SELVARIA.AuthorPoint.Lite
                     if (tmpProperties != null) selectedPresentation.presenterProfile.presenterLogoWidth = tmpProperties.InnerText;
                     else selectedPresentation.presenterProfile.presenterLogoWidth = "";
 
+                    tmpProperties = slidesXMLDocument.SelectSingleNode("presentation/properties/profile");
+                    if (tmpProperties != null) selectedPresentation.presenterProfileUsed = tmpProperties.InnerText;
+                    else selectedPresentation.presenterProfileUsed = "";
+
                     tmpProperties = slidesXMLDocument.SelectSingleNode("presentation/properties/presentationtitle");
                     if (tmpProperties == null) tmpProperties = slidesXMLDocument.SelectSingleNode("presentation/properties/presentationTitle");
                     if (tmpProperties != null) selectedPresentation.presentationTitle = tmpProperties.InnerText;

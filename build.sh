@@ -20,7 +20,8 @@ runner="$(dotnet nuget locals global-packages --list | sed 's/^global-packages: 
 log=$(mktemp)
 set +e
 HOME=$(mktemp -d) MONO_IOMAP=all http_proxy=http://127.0.0.1:8090 \
-    xvfb-run -a -s "-screen 0 1280x1024x24" mono "$runner" build/aPLite.Tests.dll -parallel none -noshadow 2>&1 | tee "$log"
+    xvfb-run -a -s "-screen 0 1280x1024x24" mono "$runner" build/aPLite.Tests.dll -parallel none -noshadow > "$log" 2>&1 < /dev/null
+cat "$log"
 summary=$(grep -E "Total: [0-9]+" "$log" | tail -1)
 total=$(echo "$summary" | sed -E 's/.*Total: ([0-9]+).*/\1/')
 errors=$(echo "$summary" | sed -E 's/.*Errors: ([0-9]+).*/\1/')

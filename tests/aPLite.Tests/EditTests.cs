@@ -116,6 +116,28 @@ namespace SELVARIA.AuthorPoint.Lite.Tests
         }
 
         [Fact]
+        public void AudioQualityChangeReconvertsAndTheSlidesStay()
+        {
+            Harness.ClearUserData();
+            Main main = Harness.StartMain();
+            ImportTests.StartImport(ImportTests.ImportWindow(), ImportTests.MakePptx("Deck.pptx", "One", "Two", "Three"));
+            Harness.WaitUntil(() => Harness.Get<AGFlowLayoutPanel>(main, "slidesFlowLayoutPanel").Controls.Count == 3);
+            Field<ComboBox>(main, "presentationSettingsObject", "audioQualityComboBox").SelectedItem = "High";
+            Harness.Click(main, "saveToolStripButton");
+            WaitForSave(main);
+
+            string location = Path.Combine(Harness.LibraryFolder, "Deck");
+            Assert.Contains("Audio: included, VeryHigh", File.ReadAllText(Path.Combine(location, "PowerPoint/conversionreport.txt")));
+            Assert.Equal("High", Load(Path.Combine(location, "aP Lite Flash/Data/authorPresentation.xml")).SelectSingleNode("presentation/properties/audioquality").InnerText);
+            Assert.Equal(3, Directory.GetFiles(Path.Combine(location, "aP Lite Flash/Slides"), "Slide*.swf").Length);
+            Assert.False(Directory.Exists(Path.Combine(location, "PowerPoint/Flash")));
+            main.Close();
+            main = Harness.StartMain();
+            Assert.Equal(3, Harness.Get<AGFlowLayoutPanel>(main, "slidesFlowLayoutPanel").Controls.Count);
+            main.Close();
+        }
+
+        [Fact]
         public void SaveWhileASaveIsRunningSaysSo()
         {
             Harness.ClearUserData();

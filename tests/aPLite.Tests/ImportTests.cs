@@ -24,7 +24,7 @@ namespace SELVARIA.AuthorPoint.Lite.Tests
         private static extern int XCloseDisplay(IntPtr display);
 
         /// <summary>Writes a .pptx package holding one slide with a title placeholder per title.</summary>
-        private static string MakePptx(string name, params string[] titles)
+        internal static string MakePptx(string name, params string[] titles)
         {
             Directory.CreateDirectory(Files);
             using (ZipFile package = new ZipFile())
@@ -45,14 +45,14 @@ namespace SELVARIA.AuthorPoint.Lite.Tests
             return Harness.Get<AGFlowLayoutPanel>(main, "presentationsFlowLayoutPanel").Controls;
         }
 
-        private static Import ImportWindow()
+        internal static Import ImportWindow()
         {
             Harness.WaitUntil(() => Harness.FindForm("Import") != null);
             return (Import)Harness.FindForm("Import");
         }
 
         /// <summary>Adds the files as the Add button does after its file dialog, then clicks Import.</summary>
-        private static void StartImport(Import import, params string[] files)
+        internal static void StartImport(Import import, params string[] files)
         {
             Harness.Call(import, "AddFiles", (object)files);
             Harness.Get<Button>(import, "importButton").PerformClick();

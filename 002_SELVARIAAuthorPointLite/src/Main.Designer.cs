@@ -247,14 +247,14 @@ namespace SELVARIA.AuthorPoint.Lite
             // 
             // Main
             // 
-            this.ClientSize = new Size(1000, 700);
+            this.Bounds = Screen.PrimaryScreen.WorkingArea;
             this.Controls.Add(this.mainToolStripContainer);
             this.Controls.Add(this.mainMenuStrip);
             this.MainMenuStrip = this.mainMenuStrip;
             this.KeyPreview = true;
             this.Name = "Main";
             this.Text = "authorPOINT Lite";
-            this.StartPosition = FormStartPosition.CenterScreen;
+            this.StartPosition = FormStartPosition.Manual;
             this.WindowState = FormWindowState.Maximized;
             this.Load += new EventHandler(this.Main_Load);
             this.Activated += new EventHandler(this.Main_Activated);

@@ -14,11 +14,19 @@ namespace SELVARIA.AuthorPoint.Lite.Tests
             return Harness.Get<AGFlowLayoutPanel>(main, "presentationsFlowLayoutPanel").Controls;
         }
 
-        private static void KeyUp(Main main, string panel, Keys key)
+        /// <summary>
+        /// Presses a key while the panel has the focus: its key-down and key-up messages go the way
+        /// the message loop sends them, through PreProcessMessage, else to the panel's WndProc.
+        /// </summary>
+        private static void Press(Main main, string panel, Keys key)
         {
-            Harness.Get<AGFlowLayoutPanel>(main, panel).Focus();
-            Harness.Pump(50);
-            Harness.Call(main, "OnKeyUp", new KeyEventArgs(key));
+            Control focused = Harness.Get<AGFlowLayoutPanel>(main, panel);
+            focused.Focus();
+            foreach (int keyMessage in new int[] { 0x100, 0x101 })
+            {
+                Message message = Message.Create(focused.Handle, keyMessage, (IntPtr)key, IntPtr.Zero);
+                if (!focused.PreProcessMessage(ref message)) Harness.Call(focused, "WndProc", message);
+            }
             Harness.Pump(100);
         }
 
@@ -61,15 +69,15 @@ namespace SELVARIA.AuthorPoint.Lite.Tests
             Control.ControlCollection slides = Harness.Get<AGFlowLayoutPanel>(main, "slidesFlowLayoutPanel").Controls;
             Harness.Call(slides[1], "OnClick", EventArgs.Empty);
             Assert.Same(slides[1], Harness.Get<SlideThumbnail>(main, "selectedSlideControl"));
-            KeyUp(main, "slidesFlowLayoutPanel", Keys.Right);
+            Press(main, "slidesFlowLayoutPanel", Keys.Right);
             Assert.Same(slides[2], Harness.Get<SlideThumbnail>(main, "selectedSlideControl"));
-            KeyUp(main, "slidesFlowLayoutPanel", Keys.Left);
-            KeyUp(main, "slidesFlowLayoutPanel", Keys.Left);
+            Press(main, "slidesFlowLayoutPanel", Keys.Left);
+            Press(main, "slidesFlowLayoutPanel", Keys.Left);
             Assert.Same(slides[0], Harness.Get<SlideThumbnail>(main, "selectedSlideControl"));
-            KeyUp(main, "presentationsFlowLayoutPanel", Keys.Down);
+            Press(main, "presentationsFlowLayoutPanel", Keys.Down);
             Assert.Same(Thumbnails(main)[1], Harness.Get<PresentationThumbnail>(main, "selectedPresentationControl"));
             Assert.Equal(2, slides.Count);
-            KeyUp(main, "presentationsFlowLayoutPanel", Keys.Up);
+            Press(main, "presentationsFlowLayoutPanel", Keys.Up);
             Assert.Same(Thumbnails(main)[0], Harness.Get<PresentationThumbnail>(main, "selectedPresentationControl"));
             main.Close();
         }
@@ -106,7 +114,7 @@ namespace SELVARIA.AuthorPoint.Lite.Tests
                 Assert.False(Directory.Exists(newer));
                 Assert.Single(Thumbnails(main));
                 Assert.Same(Thumbnails(main)[0], Harness.Get<PresentationThumbnail>(main, "selectedPresentationControl"));
-                KeyUp(main, "presentationsFlowLayoutPanel", Keys.Delete);
+                Press(main, "presentationsFlowLayoutPanel", Keys.Delete);
             }
             Assert.False(Directory.Exists(older));
             Assert.Empty(Thumbnails(main));

@@ -234,6 +234,13 @@ namespace SELVARIA.AuthorPoint.Lite
             {
                 importToolStripButton_Click(sender, e);
             }
+            if (commonFields.ShowQuickStart)
+            {
+                tempObject = new QuickStart();
+                tempObject.ShowWindowsEvent += new QuickStart.ShowWindows(tempObject_ShowWindowsEvent);
+                tempObject.QuickStartOptionChangedEvent += new QuickStart.QuickStartOptionChanged(tempObject_QuickStartOptionChangedEvent);
+                tempObject.Show(this);
+            }
         }
 
         private void CheckInstallation()
@@ -277,6 +284,10 @@ namespace SELVARIA.AuthorPoint.Lite
                     {
                         MessageBox.Show("There are no presentations to upload. authorPOINT Lite will now open" + "\r\n" + "the Import window in which you can Import PowerPoint files.", "Import Presentations to Upload", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                         OpenImportWindow();
+                    }
+                    else
+                    {
+                        uploadShareToolStripButton_Click(this, new EventArgs());
                     }
                     break;
                 case "options":
@@ -750,9 +761,9 @@ namespace SELVARIA.AuthorPoint.Lite
         {
             try
             {
-                if (optionWindow.ProfileHasChanged)
+                if (optionsObject.ProfileHasChanged)
                 {
-                    presentationSettingsObject.SetOptionsWindow = optionWindow;
+                    presentationSettingsObject.SetOptionsWindow = optionsObject;
                 }
 
             }

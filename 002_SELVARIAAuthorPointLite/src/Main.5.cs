@@ -352,7 +352,12 @@ namespace SELVARIA.AuthorPoint.Lite
 
         private void indexToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            Process.Start("http://www.vendor.example/authorpoint/trialversion.htm");
+            try
+            {
+                Process.Start("http://www.vendor.example/authorpoint/trialversion.htm");
+            }
+            catch
+            { }
         }
 
         private void customerExpProgToolStripMenuItem_Click(object sender, EventArgs e)
@@ -649,10 +654,15 @@ namespace SELVARIA.AuthorPoint.Lite
         private void forgotPasswordToolStripButton_Click(object sender, EventArgs e)
         {
             // Any server other than "authorSTREAM" is treated as WiZiQ.
+            try
+            {
             if(currentSelectedServer=="authorSTREAM")
             Process.Start("http://www.authorstream.com/forgotpassword.aspx");
             else
             Process.Start("http://www.wiziq.com/Forgot_Password.aspx");
+            }
+            catch
+            { }
         }
 
         private void signUpToolStripButton_Click(object sender, EventArgs e)

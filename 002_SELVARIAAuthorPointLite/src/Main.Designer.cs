@@ -98,6 +98,11 @@ namespace SELVARIA.AuthorPoint.Lite
                 this.secondToolStripSeparator, this.deleteToolStripMenuItem, this.thirdToolStripSeparator, this.exitToolStripMenuItem });
             this.importToolStripMenuItem.ShortcutKeys = Keys.Control | Keys.I;
             this.importToolStripMenuItem.Click += new EventHandler(this.importToolStripMenuItem_Click);
+            // The presentation commands stay off until a presentation is selected (SetMenus).
+            this.viewToolStripMenuItem.Enabled = this.viewToolStripButton.Enabled = false;
+            this.deleteToolStripMenuItem.Enabled = this.deleteToolStripButton.Enabled = false;
+            this.uploadAndShareToolStripMenuItem.Enabled = this.uploadAndShareToolStripButton.Enabled = false;
+            this.refreshToolStripMenuItem.Enabled = false;
             this.viewToolStripMenuItem.Click += new EventHandler(this.viewToolStripMenuItem_Click);
             this.saveToolStripMenuItem.ShortcutKeys = Keys.Control | Keys.S;
             this.saveToolStripMenuItem.Enabled = false;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Runtime.InteropServices;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -57,10 +58,17 @@ namespace SELVARIA.AuthorPoint.Lite.Tests
             return started;
         }
 
-        /// <summary>Waits for one start of the program, sees it keep running, ends it and returns its arguments.</summary>
-        private static string StartedOnce(string program)
+        [DllImport("user32.dll")]
+        private static extern int FindWindow(int lpClassName, string lpWindowName);
+
+        /// <summary>
+        /// Waits for one start of the program and for its window; the same command made again while
+        /// that window is open starts nothing more. Ends the program and returns its arguments.
+        /// </summary>
+        private static string StartedOnce(string program, string window, Action again)
         {
-            Harness.WaitUntil(() => Started(program).Count == 1);
+            Harness.WaitUntil(() => Started(program).Count == 1 && FindWindow(0, window) != 0);
+            again();
             Harness.Pump(2000);
             KeyValuePair<int, string> process = Assert.Single(Started(program));
             System.Diagnostics.Process.GetProcessById(process.Key).Kill();
@@ -137,8 +145,9 @@ namespace SELVARIA.AuthorPoint.Lite.Tests
             Harness.ClearUserData();
             string deck = Deck("deck one.ppt");
             string folder = Path.GetDirectoryName(deck), converter = new Common().ProductInstallPath + "\\SendToaPLite.exe";
-            Load(Host("16.0", deck)).SendToApLite(Button);
-            Assert.Equal(folder + "\\deck one.ppt", StartedOnce(converter));
+            Connect sender = Load(Host("16.0", deck));
+            sender.SendToApLite(Button);
+            Assert.Equal(folder + "\\deck one.ppt", StartedOnce(converter, "Send to authorPOINT Lite", () => sender.SendToApLite(Button)));
 
             PowerPoint.Application host = Host("11.0", null);
             Connect connect = Load(host);
@@ -151,7 +160,7 @@ namespace SELVARIA.AuthorPoint.Lite.Tests
                 connect.SendToApLite(Button);
                 Assert.Equal(new string[] { "SaveFileDialog PowerPoint Files|*.ppt;*.pps" }, windows.Opened);
             }
-            Assert.Equal(folder + "\\saved.ppt", StartedOnce(converter));
+            Assert.Equal(folder + "\\saved.ppt", StartedOnce(converter, "Send to authorPOINT Lite", delegate { }));
             using (new Dialogs(DialogResult.Yes))
             using (Windows windows = new Windows(null))
             {
@@ -164,8 +173,9 @@ namespace SELVARIA.AuthorPoint.Lite.Tests
         public void OpenApLiteStartsItFromTheInstallFolder()
         {
             Harness.ClearUserData();
-            Load(Host("16.0", null)).OpenAPLite(Button);
-            Assert.Equal("", StartedOnce(Path.Combine(new Common().ProductInstallPath, "aPLite.exe")));
+            Connect connect = Load(Host("16.0", null));
+            connect.OpenAPLite(Button);
+            Assert.Equal("", StartedOnce(Path.Combine(new Common().ProductInstallPath, "aPLite.exe"), "authorPOINT Lite", () => connect.OpenAPLite(Button)));
         }
 
         [Fact]

@@ -405,7 +405,7 @@ namespace SELVARIA.AuthorPoint.Lite
 
                         this.Invoke(updateStatusObject, "logintoolstrip", "");                
                         openWaitDialog.ShouldCloseNow = true;
-                        uploadShare.ShowDialog();
+                        Application.Run(uploadShare);
                     }
                     else
                     {
@@ -439,10 +439,10 @@ namespace SELVARIA.AuthorPoint.Lite
         {
             if (!FindWindow("Upload and Share"))
             {
+                openWaitDialog = new WaitDialog();
                 sharePowerPointThread = new Thread(new ThreadStart(UploadAndShareOnline));
                 sharePowerPointThread.SetApartmentState(ApartmentState.STA);
                 sharePowerPointThread.Start();
-                openWaitDialog = new WaitDialog();
                 openWaitDialog.ShowDialog();
             }
             else
@@ -579,12 +579,14 @@ namespace SELVARIA.AuthorPoint.Lite
                     uploadOptions = new Upload(Common.SharingServer.authorSTREAM);
                     serverURL = "www.authorstream.com";
                     appendValue = "_AS";
+                    usersList = configSettings.GetConfigSettings("aSUsersList");
                 }
                 else
                 {
                     uploadOptions = new Upload(Common.SharingServer.WizIQ);
                     serverURL = "www.wiziq.com";
                     appendValue = "_WZ";
+                    usersList = configSettings.GetConfigSettings("wiziqUsersList");
                 }
                 uploadOptions.LoginName = currentUserName;
                 uploadOptions.LoginPassword = currentUserPassword;                
@@ -715,6 +717,7 @@ namespace SELVARIA.AuthorPoint.Lite
                         return;
                     }                    
 
+                    openWaitDialog = new WaitDialog();
                     // starting new thread
                     sharePowerPointThread = new Thread(new ThreadStart(SignInThread));
                     sharePowerPointThread.IsBackground = true;
@@ -722,7 +725,6 @@ namespace SELVARIA.AuthorPoint.Lite
 
                     sharePowerPointThread.Start();                    
 
-                    openWaitDialog = new WaitDialog();
                     openWaitDialog.ShowDialog();
                 }
                 else

@@ -40,7 +40,8 @@ namespace SELVARIA.AuthorPoint.Lite
 
         private void closeTimer_Tick(object sender, EventArgs e)
         {
-            if (shouldCloseNow && Visible)
+            // A disabled form ignores Close; it is disabled while another thread shows a modal window.
+            if (shouldCloseNow && Visible && Enabled)
             {
                 closeTimer.Stop();
                 Close();

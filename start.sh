@@ -1,6 +1,7 @@
 #!/usr/bin/env bash
 # Starts aP Lite from the install folder build/ (run ./build.sh first), under Xvfb when there is no
-# display, with the stand-in servers (stubs/ShareServers) on 127.0.0.1:8090 unless they already run.
+# display, with the stand-in servers (stubs/ShareServers) on 127.0.0.1:8090 unless they already run;
+# servers it starts stop when it ends.
 # "./start.sh host [--version N] [file]" starts the example PowerPoint host with the add-in instead.
 cd "$(dirname "$0")"
 export MONO_IOMAP=all http_proxy=http://127.0.0.1:8090

@@ -153,9 +153,10 @@ namespace SELVARIA.AuthorPoint.Lite
             this.servertoolStripComboBox.DropDownStyle = ComboBoxStyle.DropDownList;
             this.servertoolStripComboBox.Items.AddRange(new object[] { "authorSTREAM", "WiZiQ" });
             this.servertoolStripComboBox.SelectedIndexChanged += new EventHandler(this.servertoolStripComboBox_SelectedIndexChanged);
-            this.emailIDToolStripTextBox.Size = new Size(160, 25);
+            // Mono lays an empty tool strip text box out at no width: the minimum size keeps it.
+            this.emailIDToolStripTextBox.TextBox.MinimumSize = new Size(160, 0);
             this.emailIDToolStripTextBox.KeyUp += new KeyEventHandler(this.emailIDToolStripTextBox_KeyUp);
-            this.pwdToolStripTextBox.Size = new Size(120, 25);
+            this.pwdToolStripTextBox.TextBox.MinimumSize = new Size(120, 0);
             this.pwdToolStripTextBox.KeyUp += new KeyEventHandler(this.pwdToolStripTextBox_KeyUp);
             this.signInToolStripButton.Click += new EventHandler(this.signInToolStripButton_Click);
             this.forgotPasswordToolStripButton.Click += new EventHandler(this.forgotPasswordToolStripButton_Click);
@@ -232,7 +233,6 @@ namespace SELVARIA.AuthorPoint.Lite
             // mainToolStripContainer
             // 
             this.mainToolStripContainer.Dock = DockStyle.Fill;
-            this.mainToolStripContainer.TopToolStripPanel.Controls.Add(this.loginToolStrip);
             this.mainToolStripContainer.TopToolStripPanel.Controls.Add(this.mainToolStrip);
             this.mainToolStripContainer.BottomToolStripPanel.Controls.Add(this.statusStrip);
             this.mainToolStripContainer.ContentPanel.Controls.Add(this.presentationSplitContainer);
@@ -254,6 +254,7 @@ namespace SELVARIA.AuthorPoint.Lite
             // 
             this.Bounds = Screen.PrimaryScreen.WorkingArea;
             this.Controls.Add(this.mainToolStripContainer);
+            this.Controls.Add(this.loginToolStrip);
             this.Controls.Add(this.mainMenuStrip);
             this.MainMenuStrip = this.mainMenuStrip;
             this.KeyPreview = true;

@@ -15,6 +15,7 @@ import json
 import logging
 import os
 import threading
+import time
 import uuid
 import xml.etree.ElementTree as ET
 from http.server import BaseHTTPRequestHandler, ThreadingHTTPServer
@@ -227,6 +228,14 @@ class Accounts(DummyAuthorizer):
         return "Goodbye"
 
 
+def stop_with_parent():
+    """Ends the stand-in once the process that started it (a start command, a test run) has ended."""
+    parent = os.getppid()
+    while os.getppid() == parent:
+        time.sleep(1)
+    os._exit(0)
+
+
 def main():
     parser = argparse.ArgumentParser()
     parser.add_argument("--port", type=int, default=8090)
@@ -241,6 +250,7 @@ def main():
     logging.getLogger("pyftpdlib").addHandler(logging.NullHandler())  # warnings only, as the HTTP side
     ftp = FTPServer((FTP_HOST, options.ftp_port), FTPHandler)
     threading.Thread(target=ftp.serve_forever, kwargs={"handle_exit": False}, daemon=True).start()
+    threading.Thread(target=stop_with_parent, daemon=True).start()
     server.serve_forever()
 
 

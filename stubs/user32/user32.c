@@ -37,11 +37,15 @@ static int Title(Window w, const char *name)
 }
 
 /* The topmost titled window called name: below untitled windows (a window manager's frames) the
-   first titled window is a top-level window, and the controls inside it are not searched. */
+   first titled window is a top-level window, and the controls inside it are not searched. Popups
+   (override-redirect: tool tips, menus), which carry no caption on Windows, are left out. */
 static Window Search(Window w, const char *name)
 {
     Window root, parent, *children, found = 0; unsigned int n, i;
-    int title = Title(w, name);
+    XWindowAttributes attributes;
+    int title;
+    if (XGetWindowAttributes(display, w, &attributes) && attributes.override_redirect) return 0;
+    title = Title(w, name);
     if (title >= 0) return title ? w : 0;
     if (!XQueryTree(display, w, &root, &parent, &children, &n)) return 0;
     for (i = n; i-- > 0 && !found;) found = Search(children[i], name);

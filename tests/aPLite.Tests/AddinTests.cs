@@ -179,7 +179,7 @@ namespace SELVARIA.AuthorPoint.Lite.Tests
         }
 
         [Fact]
-        public void ShareOnlineRefusesPptxAndOpensUploadAndShareForAPpt()
+        public void ShareOnlineRefusesPptxAndUploadsAPptAfterSignIn()
         {
             Harness.ClearUserData();
             using (Dialogs dialogs = new Dialogs())
@@ -189,14 +189,23 @@ namespace SELVARIA.AuthorPoint.Lite.Tests
             }
             string deck = Deck("deck.ppt");
             Connect connect = Load(Host("16.0", deck));
-            using (Harness.StartServers())
+            using (StandInServers servers = Harness.StartServers())
             {
                 connect.ShareOnline(Button);
-                Harness.WaitUntil(() => Harness.FindForm("Upload and Share") != null);
+                Form window = ShareTests.Window();
+                Assert.Equal(Path.GetDirectoryName(deck) + "\\deck.ppt", Harness.Get<string>(connect, "powerPointfilePath"));
+                Assert.True(Harness.Get<Panel>(window, "signInPanel").Visible);
+                ShareTests.OnWindow(window, delegate
+                {
+                    Harness.Get<ComboBox>(window, "userComboBox").Text = "ann@example.com";
+                    Harness.Get<TextBox>(window, "passwordTextBox").Text = "ann-secret";
+                    Harness.Get<Button>(window, "signInButton").PerformClick();
+                });
+                TextBox link = Harness.Get<TextBox>(window, "linkTextBox");
+                ShareTests.UploadAndClose(window);
+                Assert.StartsWith("http://www.authorstream.com/Presentation/", link.Text);
+                Assert.Single(Directory.GetFiles(Path.Combine(servers.Store, "www.authorstream.com"), "*.ppt"));
             }
-            Assert.Equal(Path.GetDirectoryName(deck) + "\\deck.ppt", Harness.Get<string>(connect, "powerPointfilePath"));
-            NewUploadShare share = Harness.Get<NewUploadShare>(connect, "shareObject");
-            share.Invoke(new MethodInvoker(share.Close));
         }
 
         [Fact]
@@ -210,7 +219,7 @@ namespace SELVARIA.AuthorPoint.Lite.Tests
                 connect.ShowAccountSettings(Button);
                 connect.ShowAbout(Button);
                 connect.ShowCustomerExperience(Button);
-                Assert.Equal(new string[] { "Options", "Options", "AboutUs", "CustomerInfo" }, windows.Opened);
+                Assert.Equal(new string[] { "Options 2", "Options 1", "AboutUs", "CustomerInfo" }, windows.Opened);
             }
             using (Harness.StartServers())
             using (Dialogs dialogs = new Dialogs())
@@ -260,7 +269,7 @@ namespace SELVARIA.AuthorPoint.Lite.Tests
                 before.Add(form);
                 if (form.GetType().Name != "DialogForm")
                 {
-                    Opened.Add(form.GetType().Name);
+                    Opened.Add(form.GetType().Name + (form is Options ? " " + Harness.Get<TabControl>(form, "panelsTabControl").SelectedIndex : ""));
                     form.BeginInvoke(new MethodInvoker(form.Close));
                     continue;
                 }

@@ -40,7 +40,7 @@ namespace SELVARIA.AuthorPoint.Lite.Tests
         }
 
         /// <summary>The Upload and Share window, which runs on a thread of its own, once it has loaded.</summary>
-        private static Form Window()
+        internal static Form Window()
         {
             Form window = null;
             Harness.WaitUntil(() => (window = Harness.FindForm("Upload and Share")) != null
@@ -48,13 +48,13 @@ namespace SELVARIA.AuthorPoint.Lite.Tests
             return window;
         }
 
-        private static void OnWindow(Form window, Action action)
+        internal static void OnWindow(Form window, Action action)
         {
             window.Invoke(new MethodInvoker(action));
         }
 
         /// <summary>Clicks the window's Upload and waits until it is done; then closes the window.</summary>
-        private static void UploadAndClose(Form window)
+        internal static void UploadAndClose(Form window)
         {
             OnWindow(window, () => Harness.Get<Button>(window, "uploadButton").PerformClick());
             Harness.WaitUntil(() => Harness.Get<ProgressBar>(window, "uploadProgressBar").Value == Harness.Get<ProgressBar>(window, "uploadProgressBar").Maximum

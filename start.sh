@@ -4,7 +4,7 @@
 # servers it starts stop when it ends.
 # "./start.sh host [--version N] [file]" starts the example PowerPoint host with the add-in instead.
 cd "$(dirname "$0")"
-export MONO_IOMAP=all http_proxy=http://127.0.0.1:8090
+export MONO_IOMAP=all http_proxy=${http_proxy:-http://127.0.0.1:8090}
 if ! (exec 3<>/dev/tcp/127.0.0.1/8090) 2>/dev/null; then
     /usr/bin/python3 stubs/ShareServers/share_servers.py --port 8090 --ftp-port 2121 &
     sleep 1

@@ -453,7 +453,7 @@ namespace SELVARIA.AuthorPoint.Lite
                 openWaitDialog = new WaitDialog();
                 sharePowerPointThread = new Thread(new ThreadStart(UploadAndShareOnline));
                 sharePowerPointThread.SetApartmentState(ApartmentState.STA);
-                sharePowerPointThread.Start();
+                openWaitDialog.Shown += delegate { sharePowerPointThread.Start(); };
                 openWaitDialog.ShowDialog();
             }
             else
@@ -734,7 +734,7 @@ namespace SELVARIA.AuthorPoint.Lite
                     sharePowerPointThread.IsBackground = true;
                     sharePowerPointThread.SetApartmentState(ApartmentState.STA);
 
-                    sharePowerPointThread.Start();                    
+                    openWaitDialog.Shown += delegate { sharePowerPointThread.Start(); };
 
                     openWaitDialog.ShowDialog();
                 }

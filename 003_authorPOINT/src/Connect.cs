@@ -780,14 +780,15 @@ namespace authorPOINT
 
                  // Sharing runs on its own STA thread, because it does network checks and hosts a
                  // form with its own message loop. Meanwhile the host thread blocks in the modal
-                 // wait dialog. The worker closes that dialog through ShouldCloseNow.
+                 // wait dialog. The worker starts once that dialog is shown, so that its questions
+                 // come up above it, and closes it through ShouldCloseNow.
                  Thread shareThread = new Thread(new ThreadStart(SharePowerPointOnline));
                  shareThread.IsBackground = true;
                  shareThread.SetApartmentState(ApartmentState.STA);
-                 shareThread.Start();
                  
                  waitDialogObject = new WaitDialog();
                  waitDialogObject.StartPosition = FormStartPosition.CenterScreen;
+                 waitDialogObject.Shown += delegate { shareThread.Start(); };
                  waitDialogObject.ShowDialog();
              }
          }

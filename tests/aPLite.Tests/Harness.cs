@@ -177,9 +177,11 @@ namespace SELVARIA.AuthorPoint.Lite.Tests
     internal class Dialogs : IDisposable
     {
         private readonly Queue<DialogResult> answers = new Queue<DialogResult>();
-        private readonly List<Form> answered = new List<Form>();
+        private readonly Dictionary<Form, DialogResult> answered = new Dictionary<Form, DialogResult>();
+        private readonly Dictionary<Form, DateTime> shownAt = new Dictionary<Form, DateTime>();
         private readonly Timer timer = new Timer();
         public readonly List<string> Seen = new List<string>();
+        private static readonly MethodInfo IsEnabled = typeof(Form).Assembly.GetType("System.Windows.Forms.XplatUI").GetMethod("IsEnabled", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static);
 
         public Dialogs(params DialogResult[] replies)
         {
@@ -198,11 +200,36 @@ namespace SELVARIA.AuthorPoint.Lite.Tests
         {
             foreach (Form form in Harness.OpenForms())
             {
-                if (form.GetType().Name != "MessageBoxForm" || !form.Visible || answered.Contains(form)) continue;
-                answered.Add(form);
-                Seen.Add(form.Text + ": " + form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form));
-                DialogResult reply = answers.Count > 0 ? answers.Dequeue() : DialogResult.OK;
-                form.BeginInvoke(new MethodInvoker(delegate { form.DialogResult = reply; }));
+                if (form.GetType().Name != "MessageBoxForm" || !form.Visible) continue;
+                if (!answered.ContainsKey(form))
+                {
+                    Seen.Add(form.Text + ": " + form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form));
+                    answered[form] = answers.Count > 0 ? answers.Dequeue() : DialogResult.OK;
+                    shownAt[form] = DateTime.Now;
+                }
+                DialogResult reply = answered[form];
+                if (DateTime.Now > shownAt[form].AddSeconds(10))
+                {
+                    // The box took no click for 10 s: noted, and closed from outside so that the test ends.
+                    Seen.Add("took no click: " + form.Text);
+                    shownAt[form] = DateTime.MaxValue.AddDays(-1);
+                    form.BeginInvoke(new MethodInvoker(delegate { form.DialogResult = reply; }));
+                    continue;
+                }
+                // Clicked as a user would, again while the box stays open: a box that a modal window
+                // has disabled in the window system takes no click.
+                try
+                {
+                    form.BeginInvoke(new MethodInvoker(delegate
+                    {
+                        if (!(bool)IsEnabled.Invoke(null, new object[] { form.Handle })) return;
+                        foreach (Control control in form.Controls)
+                            if (control is Button && control.Text.Replace("&", "") == reply.ToString()) ((Button)control).PerformClick();
+                    }));
+                }
+                catch (InvalidOperationException)
+                {
+                }
             }
         }
 

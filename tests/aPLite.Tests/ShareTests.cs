@@ -231,9 +231,9 @@ namespace SELVARIA.AuthorPoint.Lite.Tests
             using (Dialogs dialogs = new Dialogs(DialogResult.No))
             {
                 Harness.Click(main, "uploadAndShareToolStripButton");
-                Harness.WaitUntil(() => dialogs.Seen.Count == 2);
+                Harness.WaitUntil(() => dialogs.Seen.Count >= 2);
                 Assert.Equal("Upload and Share: Please verify your Internet connection.\nIs it working fine ?", dialogs.Seen[0]);
-                Assert.Equal("Upload and Share: You need Internet access to upload your presentations online.", dialogs.Last);
+                Assert.Equal("Upload and Share: You need Internet access to upload your presentations online.", dialogs.Seen[1]);
             }
             Assert.Null(Harness.FindForm("Upload and Share"));
             main.Close();

@@ -96,7 +96,7 @@ namespace SELVARIA.AuthorPoint.Lite
         }
 
         /// <summary>Adds the chosen PowerPoint files to the list, each once.</summary>
-        private void AddFiles(string[] files)
+        public void AddFiles(string[] files)
         {
             foreach (string file in files)
             {

@@ -411,7 +411,7 @@ namespace authorPOINT
 
                  if (!viewSendToAPLite)
                  {
-                     string sendToAPLiteProcess = commonObject.ProductInstallPath + "\\SendToaPLite.exe";
+                     string sendToAPLiteProcess = System.IO.Path.Combine(commonObject.ProductInstallPath, "SendToaPLite.exe");
 
                      // The full path is wrapped in quotes so that spaces in folder or file names
                      // reach the converter as one argument.

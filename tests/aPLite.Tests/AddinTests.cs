@@ -140,14 +140,19 @@ namespace SELVARIA.AuthorPoint.Lite.Tests
         }
 
         [Fact]
-        public void SendToApLiteStartsTheConverterWithTheQuotedPathAndAsksToSaveAnUnsavedOne()
+        public void SendToApLiteConvertsThePresentationIntoTheLibraryOnceAndAsksToSaveAnUnsavedOne()
         {
             Harness.ClearUserData();
             string deck = Deck("deck one.ppt");
-            string folder = Path.GetDirectoryName(deck), converter = new Common().ProductInstallPath + "\\SendToaPLite.exe";
+            string folder = Path.GetDirectoryName(deck), converter = Path.Combine(new Common().ProductInstallPath, "SendToaPLite.exe");
             Connect sender = Load(Host("16.0", deck));
             sender.SendToApLite(Button);
-            Assert.Equal(folder + "\\deck one.ppt", StartedOnce(converter, "Send to authorPOINT Lite", () => sender.SendToApLite(Button)));
+            Assert.Equal(folder + "\\deck one.ppt", StartedOnce(converter, "Send to authorPOINT Lite", delegate
+            {
+                string library = new Common().ProjectsSolutionPath;
+                Harness.WaitUntil(() => File.Exists(library) && File.ReadAllText(library).Contains("<project name=\"deck one\""));
+                sender.SendToApLite(Button);
+            }));
 
             PowerPoint.Application host = Host("11.0", null);
             Connect connect = Load(host);

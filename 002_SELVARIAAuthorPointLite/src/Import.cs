@@ -38,9 +38,21 @@ namespace SELVARIA.AuthorPoint.Lite
         private ArrayList failedFiles;
         private string fileBeingImported = "";
         private bool minimizeReported;
+        private ToolStripProgressBar convertProgressBar;
+        private ToolStripLabel convertStatusBar;
 
-        public ToolStripProgressBar ConvertProgressBar { get; set; }
-        public ToolStripLabel ConvertStatusBar { get; set; }
+        public ToolStripProgressBar ConvertProgressBar
+        {
+            get { return convertProgressBar; }
+            set { convertProgressBar = value; }
+        }
+
+        public ToolStripLabel ConvertStatusBar
+        {
+            get { return convertStatusBar; }
+            set { convertStatusBar = value; }
+        }
+
         public Common SetCommonFields { set { commonFields = value; } }
 
         public Import()

@@ -717,7 +717,7 @@ namespace SELVARIA.AuthorPoint.Lite
         private void backgroundWorkerObject_DoWork(object sender, DoWorkEventArgs e)
         {
             // The alert window is made on the UI thread: making a window here races the UI's drawing.
-            updatesOption = (aGAlert)this.Invoke(new Func<aGAlert>(delegate { return new aGAlert(); }));
+            this.Invoke(new MethodInvoker(delegate { updatesOption = new aGAlert(); }));
             string updatesOptionSetting = "";
             // The stored setting is consulted only for automatic checks. A manual check forces
             // "yes". Any value other than "yes" skips the check.

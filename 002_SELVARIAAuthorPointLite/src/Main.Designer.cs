@@ -49,6 +49,8 @@ namespace SELVARIA.AuthorPoint.Lite
             this.deleteToolStripButton = new ToolStripButton("Delete");
             this.eightthToolStripSeparator = new ToolStripSeparator();
             this.uploadAndShareToolStripButton = new ToolStripButton("Upload and Share");
+            this.previousToolStripButton = new ToolStripButton("Previous Slide");
+            this.nextSlideToolStripButton = new ToolStripButton("Next Slide");
             this.loginToolStrip = new ToolStrip();
             this.servertoolStripLabel = new ToolStripLabel("Server:");
             this.servertoolStripComboBox = new ToolStripComboBox();
@@ -134,7 +136,9 @@ namespace SELVARIA.AuthorPoint.Lite
             // 
             this.mainToolStrip.Items.AddRange(new ToolStripItem[] {
                 this.importToolStripButton, this.saveToolStripButton, this.viewToolStripButton, this.deleteToolStripButton,
-                this.eightthToolStripSeparator, this.uploadAndShareToolStripButton });
+                this.eightthToolStripSeparator, this.uploadAndShareToolStripButton, this.previousToolStripButton, this.nextSlideToolStripButton });
+            this.previousToolStripButton.Click += new EventHandler(this.previousToolStripButton_Click);
+            this.nextSlideToolStripButton.Click += new EventHandler(this.nextSlideToolStripButton_Click);
             this.importToolStripButton.Click += new EventHandler(this.importToolStripButton_Click);
             this.saveToolStripButton.Enabled = false;
             this.saveToolStripButton.Click += new EventHandler(this.saveToolStripButton_Click);

@@ -108,6 +108,8 @@ namespace SELVARIA.AuthorPoint.Lite
         private ToolStripButton deleteToolStripButton;
         private ToolStripSeparator eightthToolStripSeparator;
         private ToolStripButton uploadAndShareToolStripButton;
+        private ToolStripButton previousToolStripButton;
+        private ToolStripButton nextSlideToolStripButton;
         private AGSplitContainer presentationSplitContainer;
         private FATabStrip presentationsTabStrip;
         private FATabStripItem presentationsTabStripItem;

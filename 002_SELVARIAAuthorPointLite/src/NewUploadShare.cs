@@ -43,6 +43,11 @@ namespace SELVARIA.AuthorPoint.Lite
         private Upload uploadOptions;
         private ViewMode view;
         private Hashtable selectedPresentations;
+        private UploadServer uploadShareServer;
+        private string userMailId;
+        private Hashtable uploadUsers;
+        private Config configObject;
+        private string uploadUsersList;
         private List<UploadItem> uploadItems = new List<UploadItem>();
         private List<CategoriesInfo> categories = new List<CategoriesInfo>();
         private List<int> languageIds = new List<int>();
@@ -112,7 +117,11 @@ namespace SELVARIA.AuthorPoint.Lite
             this.uploadWorker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(this.uploadWorker_RunWorkerCompleted);
         }
 
-        public UploadServer UploadShareServer { get; set; }
+        public UploadServer UploadShareServer
+        {
+            get { return uploadShareServer; }
+            set { uploadShareServer = value; }
+        }
 
         /// <summary>
         /// The thumbnails of the presentations handed in, by presentation path; kept as a copy, since
@@ -124,15 +133,31 @@ namespace SELVARIA.AuthorPoint.Lite
             set { selectedPresentations = new Hashtable(value); }
         }
 
-        public string UserMailId { get; set; }
+        public string UserMailId
+        {
+            get { return userMailId; }
+            set { userMailId = value; }
+        }
 
         /// <summary>The server's known users and their passwords.</summary>
-        public Hashtable UploadUsers { get; set; }
+        public Hashtable UploadUsers
+        {
+            get { return uploadUsers; }
+            set { uploadUsers = value; }
+        }
 
-        public Config ConfigObject { get; set; }
+        public Config ConfigObject
+        {
+            get { return configObject; }
+            set { configObject = value; }
+        }
 
         /// <summary>UploadUsers' names as the settings keep them, comma separated.</summary>
-        public string UploadUsersList { get; set; }
+        public string UploadUsersList
+        {
+            get { return uploadUsersList; }
+            set { uploadUsersList = value; }
+        }
 
         private string ServerName
         {
@@ -165,8 +190,8 @@ namespace SELVARIA.AuthorPoint.Lite
                 item.key = presentation.Key;
                 item.path = presentation.Value.presentationPath;
                 item.title = presentation.Value.presentationTitle;
-                item.description = presentation.Value.presentationDescription ?? "";
-                item.tags = presentation.Value.presentationKeywords ?? "";
+                item.description = presentation.Value.presentationDescription == null ? "" : presentation.Value.presentationDescription;
+                item.tags = presentation.Value.presentationKeywords == null ? "" : presentation.Value.presentationKeywords;
                 uploadItems.Add(item);
             }
         }

@@ -144,15 +144,12 @@ namespace SELVARIA.AuthorPoint.Lite
         private void ListProfiles()
         {
             profilesListBox.Items.Clear();
-            foreach (string name in config.GetConfigSettings("presenterProfiles").Split(','))
-            {
-                if (name != "") profilesListBox.Items.Add(name);
-            }
+            foreach (string name in commonFields.PresenterProfiles.Keys) profilesListBox.Items.Add(name);
         }
 
         private void profilesListBox_SelectedIndexChanged(object sender, EventArgs e)
         {
-            Common.PresenterProfile profile = (Common.PresenterProfile)commonFields.PresenterProfiles[profilesListBox.SelectedItem ?? ""];
+            Common.PresenterProfile profile = (Common.PresenterProfile)commonFields.PresenterProfiles[profilesListBox.SelectedItem == null ? "" : profilesListBox.SelectedItem];
             if (profile == null) return;
             profileNameTextBox.Text = profile.profileName;
             presenterNameTextBox.Text = profile.presenterName;

@@ -209,7 +209,7 @@ namespace SELVARIA.AuthorPoint.Lite
             if (changeSaveStatusObject != null) changeSaveStatusObject(true);
         }
 
-        /// <summary>Copies the chosen PowerPoint file into the project's PowerPoint folder, where the save reconverts it.</summary>
+        /// <summary>Copies the chosen PowerPoint file over the presentation's own PowerPoint file, which the save reconverts.</summary>
         private void BrowseButton_Click(object sender, EventArgs e)
         {
             OpenFileDialog dialog = new OpenFileDialog();
@@ -217,8 +217,7 @@ namespace SELVARIA.AuthorPoint.Lite
             if (presentation == null || dialog.ShowDialog() != DialogResult.OK) return;
             string folder = Directory.GetParent(presentation.presentationPath) + "\\PowerPoint\\";
             if (!Directory.Exists(folder)) folder = presentation.presentationPath + "\\PowerPoint\\";
-            File.Copy(dialog.FileName, folder + Path.GetFileName(dialog.FileName), true);
-            presentation.presentationPPTFile = pptFileTextBox.Text = Path.GetFileName(dialog.FileName);
+            File.Copy(dialog.FileName, folder + presentation.presentationPPTFile, true);
             presentation.presentationPPTEdited = true;
             MarkEdited();
         }

@@ -20,6 +20,7 @@ namespace SELVARIA.AuthorPoint.Lite
         private Common.SlideInfo slideInfo;
         /// <summary>Set while the fields are filled from a slide, so that is not taken as an edit.</summary>
         private bool filling;
+        private bool loadFirstTime;
         private PictureBox slidePictureBox = new PictureBox();
         private TextBox titleTextBox = new TextBox();
         private TextBox notesTextBox = new TextBox();
@@ -59,7 +60,11 @@ namespace SELVARIA.AuthorPoint.Lite
         }
 
         /// <summary>Set by Main before it loads a presentation or slide; every slide loads the same way here.</summary>
-        public bool LoadFirstTime { get; set; }
+        public bool LoadFirstTime
+        {
+            get { return loadFirstTime; }
+            set { loadFirstTime = value; }
+        }
 
         public void SetFieldStatus(bool enable)
         {

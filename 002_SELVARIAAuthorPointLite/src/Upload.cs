@@ -17,14 +17,25 @@ namespace SELVARIA.AuthorPoint.Lite
         private Common.SharingServer server;
         private authorSTREAMService authorStream = new authorSTREAMService();
         private WiziqService wiziq = new WiziqService();
+        private string loginName;
+        private string loginPassword;
 
         public Upload(Common.SharingServer server)
         {
             this.server = server;
         }
 
-        public string LoginName { get; set; }
-        public string LoginPassword { get; set; }
+        public string LoginName
+        {
+            get { return loginName; }
+            set { loginName = value; }
+        }
+
+        public string LoginPassword
+        {
+            get { return loginPassword; }
+            set { loginPassword = value; }
+        }
 
         /// <summary>Asks the server whether LoginName and LoginPassword are an account of it.</summary>
         public bool ValidateUser()

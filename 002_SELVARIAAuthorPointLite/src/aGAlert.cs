@@ -20,7 +20,8 @@ namespace SELVARIA.AuthorPoint.Lite
         private string alertLink = "";
 
         /// <summary>
-        /// CheckForAlerts runs on a worker thread: the window's controls are made when it is shown.
+        /// Made on the UI thread (Main invokes it there); CheckForAlerts then runs on a worker thread,
+        /// and the window's controls are made when it is shown.
         /// </summary>
         public aGAlert()
         {

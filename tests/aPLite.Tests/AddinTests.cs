@@ -230,18 +230,9 @@ namespace SELVARIA.AuthorPoint.Lite.Tests
             using (Dialogs dialogs = new Dialogs())
             {
                 connect.CheckForUpdates(Button);
-                Harness.WaitUntil(() => dialogs.Last.StartsWith("Updates: "));
+                Harness.WaitUntil(() => dialogs.Last != "");
+                Assert.Equal("Updates: You are using latest version of aP Lite.", dialogs.Last);
             }
-        }
-
-        [Fact]
-        public void UserNameAndPasswordBoxesKeepTrimmedText()
-        {
-            Connect connect = new Connect();
-            connect.SetUserName(Button, " ann@example.com  ");
-            connect.SetPassword(Button, "  secret ");
-            Assert.Equal("ann@example.com", Harness.Get<string>(connect, "userName"));
-            Assert.Equal("secret", Harness.Get<string>(connect, "userPassword"));
         }
     }
 

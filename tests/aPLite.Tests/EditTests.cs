@@ -93,6 +93,30 @@ namespace SELVARIA.AuthorPoint.Lite.Tests
         }
 
         [Fact]
+        public void BrowseReplacesThePresentationsPowerPointFileWhichTheSaveReconverts()
+        {
+            Harness.ClearUserData();
+            Main main = Harness.StartMain();
+            ImportTests.StartImport(ImportTests.ImportWindow(), ImportTests.MakePptx("Deck.pptx", "One", "Two", "Three"));
+            Harness.WaitUntil(() => Harness.Get<AGFlowLayoutPanel>(main, "slidesFlowLayoutPanel").Controls.Count == 3);
+            string other = ImportTests.MakePptx("Other.pptx", "Alpha", "Beta");
+            using (new Windows(other))
+            {
+                Harness.Call(Harness.Get<object>(main, "presentationSettingsObject"), "BrowseButton_Click", null, EventArgs.Empty);
+            }
+            Harness.Click(main, "saveToolStripButton");
+            WaitForSave(main);
+            main.Close();
+
+            main = Harness.StartMain();
+            string powerPoint = Path.Combine(Harness.LibraryFolder, "Deck/PowerPoint");
+            Assert.Equal("Deck.pptx", Field<TextBox>(main, "presentationSettingsObject", "pptFileTextBox").Text);
+            Assert.Equal(File.ReadAllBytes(other), File.ReadAllBytes(Path.Combine(powerPoint, "Deck.pptx")));
+            Assert.StartsWith("PowerPoint file: Deck.pptx\r\nSlides: 2", File.ReadAllText(Path.Combine(powerPoint, "conversionreport.txt")));
+            main.Close();
+        }
+
+        [Fact]
         public void EditThenViewAsksAndNoKeepsTheFilesThenCloseAsksAndYesSaves()
         {
             Harness.ClearUserData();

@@ -83,6 +83,26 @@ namespace SELVARIA.AuthorPoint.Lite.Tests
         }
 
         [Fact]
+        public void ToolbarSlideButtonsMoveTheSelectionAndStopAtTheEnds()
+        {
+            Harness.ClearUserData();
+            Harness.AddPresentation("deck", 3, new DateTime(2026, 1, 1));
+            Main main = Harness.StartMain();
+            Control.ControlCollection slides = Harness.Get<AGFlowLayoutPanel>(main, "slidesFlowLayoutPanel").Controls;
+            foreach (int slide in new int[] { 1, 2, 2 })
+            {
+                Harness.Click(main, "nextSlideToolStripButton");
+                Assert.Same(slides[slide], Harness.Get<SlideThumbnail>(main, "selectedSlideControl"));
+            }
+            foreach (int slide in new int[] { 1, 0, 0 })
+            {
+                Harness.Click(main, "previousToolStripButton");
+                Assert.Same(slides[slide], Harness.Get<SlideThumbnail>(main, "selectedSlideControl"));
+            }
+            main.Close();
+        }
+
+        [Fact]
         public void RefreshReloadsAndViewLaunchesTheSelectedIndexHtml()
         {
             Harness.ClearUserData();

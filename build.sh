@@ -17,18 +17,18 @@ dotnet build aPLite.slnx -nologo -v q
 [ "$1" = test ] || exit 0
 
 runner="$(dotnet nuget locals global-packages --list | sed 's/^global-packages: //')xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
-log=$(mktemp)
 set +e
 # Mono 6.8's native libraries (libgdiplus, X11) now and then crash the runner before it can report,
 # or leave it hanging in its crash dump: then, and only then, the tests run once more.
 for attempt in 1 2; do
+    log=$(mktemp)
     HOME=$(mktemp -d) MONO_IOMAP=all http_proxy=http://127.0.0.1:8090 \
         xvfb-run -a -s "-screen 0 1280x1024x24" timeout -s KILL 300 mono "$runner" build/aPLite.Tests.dll -parallel none -noshadow > "$log" 2>&1 < /dev/null
     cat "$log"
-    grep -qE "Total: [0-9]+" "$log" && break
+    grep -aqE "Total: [0-9]+" "$log" && break
     echo "The test runner ended without its summary (a native crash); running the tests again."
 done
-summary=$(grep -E "Total: [0-9]+" "$log" | tail -1)
+summary=$(grep -aE "Total: [0-9]+" "$log" | tail -1)
 total=$(echo "$summary" | sed -E 's/.*Total: ([0-9]+).*/\1/')
 errors=$(echo "$summary" | sed -E 's/.*Errors: ([0-9]+).*/\1/')
 failed=$(echo "$summary" | sed -E 's/.*Failed: ([0-9]+).*/\1/')

@@ -35,6 +35,16 @@ namespace SELVARIA.AuthorPoint.Lite.Tests
             return location;
         }
 
+        /// <summary>Starts on an empty library and imports Deck.pptx (3 slides) through the Import window.</summary>
+        private static Main StartWithImportedDeck()
+        {
+            Harness.ClearUserData();
+            Main main = Harness.StartMain();
+            ImportTests.StartImport(ImportTests.ImportWindow(), ImportTests.MakePptx("Deck.pptx", "One", "Two", "Three"));
+            Harness.WaitUntil(() => Harness.Get<AGFlowLayoutPanel>(main, "slidesFlowLayoutPanel").Controls.Count == 3);
+            return main;
+        }
+
         private static T Field<T>(Main main, string pane, string field)
         {
             return Harness.Get<T>(Harness.Get<object>(main, pane), field);
@@ -95,10 +105,7 @@ namespace SELVARIA.AuthorPoint.Lite.Tests
         [Fact]
         public void BrowseReplacesThePresentationsPowerPointFileWhichTheSaveReconverts()
         {
-            Harness.ClearUserData();
-            Main main = Harness.StartMain();
-            ImportTests.StartImport(ImportTests.ImportWindow(), ImportTests.MakePptx("Deck.pptx", "One", "Two", "Three"));
-            Harness.WaitUntil(() => Harness.Get<AGFlowLayoutPanel>(main, "slidesFlowLayoutPanel").Controls.Count == 3);
+            Main main = StartWithImportedDeck();
             string other = ImportTests.MakePptx("Other.pptx", "Alpha", "Beta");
             using (new Windows(other))
             {
@@ -142,10 +149,7 @@ namespace SELVARIA.AuthorPoint.Lite.Tests
         [Fact]
         public void AudioQualityChangeReconvertsAndTheSlidesStay()
         {
-            Harness.ClearUserData();
-            Main main = Harness.StartMain();
-            ImportTests.StartImport(ImportTests.ImportWindow(), ImportTests.MakePptx("Deck.pptx", "One", "Two", "Three"));
-            Harness.WaitUntil(() => Harness.Get<AGFlowLayoutPanel>(main, "slidesFlowLayoutPanel").Controls.Count == 3);
+            Main main = StartWithImportedDeck();
             Field<ComboBox>(main, "presentationSettingsObject", "audioQualityComboBox").SelectedItem = "High";
             Harness.Click(main, "saveToolStripButton");
             WaitForSave(main);

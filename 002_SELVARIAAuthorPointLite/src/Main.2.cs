@@ -827,11 +827,13 @@ namespace SELVARIA.AuthorPoint.Lite
                 // WebException, giving false. Other exceptions, such as a malformed address, are
                 // not caught here.
                 httpPresentationResponseObject = (HttpWebResponse)httpPresentationRequestObject.GetResponse();
+                httpPresentationResponseObject.Close();
                 httpPresentationRequestObject.Abort();
                 return true;
             }
-            catch (WebException)
+            catch (WebException webException)
             {
+                if (webException.Response != null) webException.Response.Close();
                 return false;
             }
             finally

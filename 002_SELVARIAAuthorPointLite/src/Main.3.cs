@@ -57,8 +57,9 @@ namespace SELVARIA.AuthorPoint.Lite
                 mainFormIsActive = false;
 
             }
-            catch
+            catch (Exception exceptionObject)
             {
+                exceptionLog.WriteLog(commonFields.LogFilePath, "Opening the Import window failed in Main class.----" + exceptionObject.ToString() + "\r\n");
             }
         }
 

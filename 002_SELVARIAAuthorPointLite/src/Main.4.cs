@@ -103,8 +103,7 @@ namespace SELVARIA.AuthorPoint.Lite
                             targetFolder = pptConvertor.PresentationFilePath.Substring(0, pptConvertor.PresentationFilePath.LastIndexOf("\\"));
                         }
                         // When conversion reports failure, the slide copy and every XML update for
-                        // this presentation are skipped. The edited flag is still cleared further
-                        // down.
+                        // this presentation are skipped, and the edited flag stays set further down.
                         if (flag)
                         {
                             saveChangesBackgroundWorker.ReportProgress(progressValue++);
@@ -822,9 +821,11 @@ namespace SELVARIA.AuthorPoint.Lite
                             presentationInfoXMLDocument.Save(extraXMLFile);
                             exceptionLog.WriteLog(commonFields.LogFilePath, "Saved changes made to the xml files-----\r\n");
                         }
-                        // This is cleared whether or not conversion succeeded, so the presentation
-                        // is not processed again on the next save unless it is edited again.
-                        presentationInfoObj.edited = false;
+                        // This is cleared only when conversion succeeded or was not needed. Edits
+                        // whose conversion failed were not written, so they stay for the next save.
+                        if (!flag)
+                            exceptionLog.WriteLog(commonFields.LogFilePath, "Conversion failed, changes not saved-----\r\n");
+                        presentationInfoObj.edited = !flag;
                     }
                 }
 

@@ -452,8 +452,9 @@ namespace SELVARIA.AuthorPoint.Lite
                 serverWebRequest = (HttpWebRequest)HttpWebRequest.Create(url);
                 serverWebRequest.Timeout = 90000;
                 serverWebResponse = (HttpWebResponse)serverWebRequest.GetResponse();
-                // Only the request is aborted. The response is not closed, and the finally block
-                // just drops the references.
+                // The response is closed, so its connection goes back to the pool, and the request
+                // is aborted. The finally block just drops the references.
+                serverWebResponse.Close();
                 serverWebRequest.Abort();
 
                 return true;
@@ -468,6 +469,7 @@ namespace SELVARIA.AuthorPoint.Lite
                     serverWebRequest = (HttpWebRequest)HttpWebRequest.Create(url);
                     serverWebRequest.Timeout = 40000;
                     serverWebResponse = (HttpWebResponse)serverWebRequest.GetResponse();
+                    serverWebResponse.Close();
                     serverWebRequest.Abort();
                     exceptionLog.WriteLog(commonFields.LogFilePath, webException.Message);
                     updatesConnectionMessage = "You cannot upload your presentations at the moment as the server is not responding.";
@@ -794,9 +796,9 @@ namespace SELVARIA.AuthorPoint.Lite
         {
             try
             {
-                // If a save is running, answering No waits for it with DoEvents and then offers to
-                // save any remaining edits. Answering Yes asks the worker to cancel, which only
-                // sets CancellationPending, and the form goes on closing.
+                // If a save is running, answering No waits for it with DoEvents, then offers to
+                // save any remaining edits and waits for that save too. Answering Yes asks the
+                // worker to cancel, which only sets CancellationPending, and the form goes on closing.
                 if (saveChangesBackgroundWorker.IsBusy)
                 {
                     if (MessageBox.Show("Saving changes process is underway.\r\nDo you wish to close the application anyways?", "Save changes!", MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.No)
@@ -806,6 +808,10 @@ namespace SELVARIA.AuthorPoint.Lite
                             Application.DoEvents();
                         }
                         SaveChanges();
+                        while (saveChangesBackgroundWorker != null && saveChangesBackgroundWorker.IsBusy)
+                        {
+                            Application.DoEvents();
+                        }
                     }
                     else
                     {

@@ -253,6 +253,7 @@ namespace SELVARIA.AuthorPoint.Lite
                 newregkey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("Software\\Microsoft\\Office\\PowerPoint\\Addins\\selriRelPPT.Connect");
                 if (newregkey != null) //If registry key exist
                 {                    
+                    newregkey.Close();
                     configSettings.SetConfigSettings("upgrade", false.ToString());                    
                     installAuthorPOINTToolStripMenuItem.Visible = false;
                     whyAuthorPOINTToolStripMenuItem.Visible = false;
@@ -466,6 +467,13 @@ namespace SELVARIA.AuthorPoint.Lite
 
         private void uploadShare_syncPresentations(Hashtable missingOnAS, string serverName)
         {
+            // The Upload and Share window raises this on its own thread, so the main form's
+            // controls are changed on the UI thread through Invoke.
+            if (this.InvokeRequired)
+            {
+                this.Invoke(new NewUploadShare.SyncPresentationsOnline(uploadShare_syncPresentations), missingOnAS, serverName);
+                return;
+            }
             PresentationThumbnail selectedControl;
             int statusVal;           
             foreach (DictionaryEntry eachMissingPresentation in missingOnAS)
@@ -491,7 +499,10 @@ namespace SELVARIA.AuthorPoint.Lite
                     }
                     if (selectedControl.GetPresentationInfo.hasAudio)
                     {
-                        statusVal = 3;
+                        if (statusVal == 1)
+                            statusVal = 2;
+                        else
+                            statusVal = 3;
                     }
                     if (selectedControl.GetPresentationInfo.isUploadedOnaS)
                     {
@@ -518,6 +529,11 @@ namespace SELVARIA.AuthorPoint.Lite
 
         void uploadShare_uploadedPresentationSuccessful(Hashtable selectedPresentationForUpload, string presentationUploaded, string presentationUrl, string serverName)
         {
+            if (this.InvokeRequired)
+            {
+                this.Invoke(new NewUploadShare.UploadedPresentationSuccessful(uploadShare_uploadedPresentationSuccessful), selectedPresentationForUpload, presentationUploaded, presentationUrl, serverName);
+                return;
+            }
             if (selectedPresentationForUpload.ContainsKey(presentationUploaded))
             {
                 PresentationThumbnail presentationControlToModify;

@@ -355,6 +355,7 @@ namespace authorPOINT
                  RegistryKey addInKey = Registry.LocalMachine.OpenSubKey("Software\\Microsoft\\Office\\PowerPoint\\Addins\\selriRelPPT.Connect");
                  if (addInKey != null)
                  {
+                     addInKey.Close();
                      configSettings.SetConfigSettings("upgrade", false.ToString());
                      this.showHideUpgrade = false;
                  }

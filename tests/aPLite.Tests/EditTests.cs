@@ -169,7 +169,7 @@ namespace SELVARIA.AuthorPoint.Lite.Tests
         public void SaveWhileASaveIsRunningSaysSo()
         {
             Harness.ClearUserData();
-            AddImported("deck", 2);
+            string data = Path.Combine(AddImported("deck", 2), "aP Lite Flash/Data/authorPresentation.xml");
             Main main = Harness.StartMain();
             Field<TextBox>(main, "presentationSettingsObject", "titleTextBox").Text = "First";
             // Not pumped: the save waits for the window's thread before it writes anything.
@@ -181,7 +181,25 @@ namespace SELVARIA.AuthorPoint.Lite.Tests
                 Assert.Contains("Changes are already being saved.", dialogs.Last);
             }
             WaitForSave(main);
-            main.Close();
+
+            // Closing while a save runs: No waits for it, and the title typed as it ends is saved before the window goes.
+            BackgroundWorker worker = Harness.Get<BackgroundWorker>(main, "saveChangesBackgroundWorker");
+            Field<TextBox>(main, "presentationSettingsObject", "titleTextBox").Text = "Third";
+            Harness.Get<ToolStripItem>(main, "saveToolStripButton").PerformClick();
+            RunWorkerCompletedEventHandler typing = null;
+            typing = delegate
+            {
+                worker.RunWorkerCompleted -= typing;
+                Field<TextBox>(main, "presentationSettingsObject", "titleTextBox").Text = "Fourth";
+            };
+            worker.RunWorkerCompleted += typing;
+            using (Dialogs dialogs = new Dialogs(DialogResult.No, DialogResult.Yes))
+            {
+                main.Close();
+                Assert.Contains("Saving changes process is underway.", dialogs.Seen[0]);
+                Assert.Contains("Do you wish to save the changes?", dialogs.Last);
+            }
+            Assert.Equal("Fourth", Load(data).SelectSingleNode("presentation/properties/presentationtitle").InnerText);
         }
     }
 }

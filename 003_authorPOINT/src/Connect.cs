@@ -463,11 +463,13 @@ namespace authorPOINT
                  // The timeout is in milliseconds, so 40000 is 40 seconds.
                  httpReq.Timeout = 40000;
                  HttpWebResponse httpRes = (HttpWebResponse)httpReq.GetResponse();
+                 httpRes.Close();
                  httpReq.Abort();
                  return true;
              }
-             catch(WebException)
+             catch(WebException webException)
              {
+                 if (webException.Response != null) webException.Response.Close();
                  return false;
              }
 }
@@ -547,6 +549,7 @@ namespace authorPOINT
                  HttpWebRequest httpReq = (HttpWebRequest)WebRequest.Create(webURL);
                  httpReq.Timeout = 90000;
                  HttpWebResponse httpRes = (HttpWebResponse)httpReq.GetResponse();
+                 httpRes.Close();
                  httpReq.Abort();
                  return true;
              }
@@ -558,6 +561,7 @@ namespace authorPOINT
                      HttpWebRequest httpReq = (HttpWebRequest)WebRequest.Create(webURL);
                      httpReq.Timeout = 40000;
                      HttpWebResponse httpRes = (HttpWebResponse)httpReq.GetResponse();
+                     httpRes.Close();
                      httpReq.Abort();
                      // The public site is reachable, so the internet works and the sharing server
                      // is the one not responding.

@@ -15,7 +15,7 @@ using PowerPoint = Microsoft.Office.Interop.PowerPoint;
 
 namespace SELVARIA.AuthorPoint.Lite.Tests
 {
-    /// <summary>Issue 7: the add-in, driven as its host drives it: connect, then ribbon callbacks or command-bar clicks.</summary>
+    /// <summary>The add-in, driven as its host drives it: connect, then ribbon callbacks or command-bar clicks.</summary>
     public class AddinTests
     {
         private static readonly RibbonButton Button = new RibbonButton();

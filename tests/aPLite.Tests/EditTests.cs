@@ -7,7 +7,7 @@ using Xunit;
 
 namespace SELVARIA.AuthorPoint.Lite.Tests
 {
-    /// <summary>Issue 4: edit a presentation in the presentation and slide panes, and save it.</summary>
+    /// <summary>Edit a presentation in the presentation and slide panes, and save it.</summary>
     public class EditTests
     {
         /// <summary>

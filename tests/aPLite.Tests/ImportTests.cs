@@ -9,7 +9,7 @@ using Xunit;
 
 namespace SELVARIA.AuthorPoint.Lite.Tests
 {
-    /// <summary>Issue 3: import PowerPoint files through the Import window.</summary>
+    /// <summary>Import PowerPoint files through the Import window.</summary>
     public class ImportTests
     {
         private static readonly string Files = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "PowerPoint files");

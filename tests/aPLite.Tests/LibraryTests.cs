@@ -6,7 +6,7 @@ using Xunit;
 
 namespace SELVARIA.AuthorPoint.Lite.Tests
 {
-    /// <summary>Issue 2: start, browse, refresh, view, delete and exit.</summary>
+    /// <summary>Start, browse, refresh, view, delete and exit.</summary>
     public class LibraryTests
     {
         private static Control.ControlCollection Thumbnails(Main main)

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace SELVARIA.AuthorPoint.Lite.Tests
 {
-    /// <summary>Issue 6: options, quick start, updates, About, customer experience and the Help links.</summary>
+    /// <summary>Options, quick start, updates, About, customer experience and the Help links.</summary>
     public class OptionsTests
     {
         /// <summary>Starts on new user data: a presentation or none, settings (key, value, ...; quick start off).</summary>

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace SELVARIA.AuthorPoint.Lite.Tests
 {
-    /// <summary>Issue 5: Upload and Share to authorSTREAM and WiZiQ, against the stand-in servers.</summary>
+    /// <summary>Upload and Share to authorSTREAM and WiZiQ, against the stand-in servers.</summary>
     public class ShareTests
     {
         private static Control.ControlCollection Thumbnails(Main main)

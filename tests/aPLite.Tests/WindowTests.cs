@@ -3,7 +3,7 @@ using Xunit;
 
 namespace SELVARIA.AuthorPoint.Lite.Tests
 {
-    /// <summary>Issue 2, stubs/user32: an open window is found by its title and raised, not opened twice.</summary>
+    /// <summary>stubs/user32: an open window is found by its title and raised, not opened twice.</summary>
     public class WindowTests
     {
         /// <summary>

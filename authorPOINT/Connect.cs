@@ -71,7 +71,7 @@ namespace authorPOINT
         bool showUserValidationPanel = Boolean.Parse("False");
         string userName = "";
         string userPassword = "";
-        string updatesConnectionMessage = "";
+        string serverConnectionMessage = "";
 
         string powerPointfilePath = "";
         Config configSettings = new Config();
@@ -533,7 +533,7 @@ namespace authorPOINT
          
          /// <summary>
          /// Decides whether sharing can go ahead, and leaves the reason for a failure in
-         /// updatesConnectionMessage for the caller to show. First the sharing server is probed
+         /// serverConnectionMessage for the caller to show. First the sharing server is probed
          /// (timeout 90 s). If that fails, a well-known public site is probed (timeout 40 s). If
          /// the public site answers, only the sharing server is down. If it also fails, the user is
          /// asked whether their connection works, and the answer picks a firewall message or a
@@ -565,32 +565,32 @@ namespace authorPOINT
                      httpReq.Abort();
                      // The public site is reachable, so the internet works and the sharing server
                      // is the one not responding.
-                     this.updatesConnectionMessage = "You cannot share your PowerPoint at the moment as the server is not responding.";
+                     this.serverConnectionMessage = "You cannot share your PowerPoint at the moment as the server is not responding.";
                      return false;
                  }
                  catch (WebException)
                  {
                      if (MessageBox.Show("Please verify your Internet connection.\nIs it working fine ?", "Share PowerPoint", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                      {
-                         this.updatesConnectionMessage = "The server is not responding or System Firewall / Security settings \r\n on the network does not allow access to " + serverName + ".\r\n Please contact your System administrator.";
+                         this.serverConnectionMessage = "The server is not responding or System Firewall / Security settings \r\n on the network does not allow access to " + serverName + ".\r\n Please contact your System administrator.";
                          return false;
                      }
                      else
                      {
-                         this.updatesConnectionMessage = "You need Internet access to share your PowerPoint online.";
+                         this.serverConnectionMessage = "You need Internet access to share your PowerPoint online.";
                          return false;
                      }
                  }
                  catch (Exception)
                  {
-                     this.updatesConnectionMessage = "You cannot share your PowerPoint at the moment as the server is not responding.";
+                     this.serverConnectionMessage = "You cannot share your PowerPoint at the moment as the server is not responding.";
                      return false;
                  }
 
              }
              catch (Exception)
              {
-                 this.updatesConnectionMessage = "The server is not responding or System Firewall / Security settings \r\n on the network does not allow access to " + serverName + ".\r\n Please contact your System administrator.";
+                 this.serverConnectionMessage = "The server is not responding or System Firewall / Security settings \r\n on the network does not allow access to " + serverName + ".\r\n Please contact your System administrator.";
                  return false;
              }
          }
@@ -650,7 +650,7 @@ namespace authorPOINT
                  if (!operationSuccess)
                  {
                      this.waitDialogObject.ShouldCloseNow = true;
-                     MessageBox.Show(updatesConnectionMessage, "Share PowerPoint", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                     MessageBox.Show(serverConnectionMessage, "Share PowerPoint", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                      return;
                  }
 

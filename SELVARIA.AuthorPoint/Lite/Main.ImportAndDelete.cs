@@ -71,9 +71,8 @@ namespace SELVARIA.AuthorPoint.Lite
 
             try
             {
-                int myIntPtr = FindWindow(0, windowName);
-                windowHandle = myIntPtr;
-                if (myIntPtr == 0)
+                windowHandle = FindWindow(0, windowName);
+                if (windowHandle == 0)
                     return false;
                 else
                     return true;
@@ -91,21 +90,21 @@ namespace SELVARIA.AuthorPoint.Lite
 
             try
             {
-                int myIntPtr = FindWindow(0, windowName);
-                if (myIntPtr == 0)
+                int windowHandle = FindWindow(0, windowName);
+                if (windowHandle == 0)
                     return false;
                 else
                 {
                     //opening an already running window.
-                    SetForegroundWindow(myIntPtr);
+                    SetForegroundWindow(windowHandle);
                     // SetForegroundWindow is called before ShowWindow, and a minimized window is
                     // restored rather than just shown.
-                    if (IsIconic(myIntPtr))
+                    if (IsIconic(windowHandle))
                     {
-                        ShowWindow(myIntPtr, 9);//9 -WindowState.Restored
+                        ShowWindow(windowHandle, 9);//9 -WindowState.Restored
                     }
                     else
-                        ShowWindow(myIntPtr, 5);//5 - WindowState.Normal
+                        ShowWindow(windowHandle, 5);//5 - WindowState.Normal
                     return true;
                 }
             }
@@ -181,21 +180,21 @@ namespace SELVARIA.AuthorPoint.Lite
                 // Thumbnails are named by their presentation folder path, and the string indexer
                 // returns null when no control has that name. The second lookup tries the "aP Lite
                 // Flash" subfolder of the same path.
-                PresentationThumbnail tempObject=(PresentationThumbnail)presentationsFlowLayoutPanel.Controls[presentationPath];
-                if (tempObject == null)
+                PresentationThumbnail presentationControl=(PresentationThumbnail)presentationsFlowLayoutPanel.Controls[presentationPath];
+                if (presentationControl == null)
                 { //convert into flash
                     if (!( presentationPath.EndsWith("aP Lite Flash")))
                     {
                         presentationPath += "\\aP Lite Flash";
-                        tempObject = (PresentationThumbnail)presentationsFlowLayoutPanel.Controls[presentationPath];
+                        presentationControl = (PresentationThumbnail)presentationsFlowLayoutPanel.Controls[presentationPath];
                     }
-                    if (tempObject == null)
+                    if (presentationControl == null)
                         return;
                 }
                 // Only the selected presentation goes through the full delete, which removes its
                 // folder and moves the selection. Any other thumbnail is just removed from the
                 // panel and from the solution file, and its folder is left alone.
-                if (tempObject == selectedPresentationControl && currentPresentationSelected.Trim().Length > 0)
+                if (presentationControl == selectedPresentationControl && currentPresentationSelected.Trim().Length > 0)
                 {
                     DeleteSelectedPresentation();
                 }
@@ -203,10 +202,10 @@ namespace SELVARIA.AuthorPoint.Lite
                 {
                     // The thumbnail image must be released before the control is removed. A
                     // thumbnail with no image makes this throw, and the exception propagates.
-                    tempObject.slideImagePictureBox.Image.Dispose();
-                    tempObject.slideImagePictureBox.Image = null;
+                    presentationControl.slideImagePictureBox.Image.Dispose();
+                    presentationControl.slideImagePictureBox.Image = null;
                     RemovePresentationObject = new RemovePresentation(RemovePresentationMethod);
-                    this.Invoke(RemovePresentationObject, tempObject);
+                    this.Invoke(RemovePresentationObject, presentationControl);
                     // A folder that holds a "PowerPoint" subfolder is itself the project root.
                     // Otherwise the thumbnail key is a subfolder such as "aP Lite Flash", and its
                     // parent is the root recorded in the solution file. For example,

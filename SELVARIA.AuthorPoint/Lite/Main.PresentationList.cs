@@ -758,10 +758,9 @@ namespace SELVARIA.AuthorPoint.Lite
                     }
                     break;
                 case "refresh":
-                    string tmppresentationPath = selectedPresentation.presentationPath;
                     // Only a refresh for the presentation currently being saved re-clicks its
                     // thumbnail to reload it.
-                    if (tmppresentationPath.Equals(presentationBeingSaved, StringComparison.CurrentCultureIgnoreCase))
+                    if (selectedPresentation.presentationPath.Equals(presentationBeingSaved, StringComparison.CurrentCultureIgnoreCase))
                     {
                         selectedPresentationControl.RaiseClickEvent();
                     }

@@ -472,7 +472,7 @@ namespace SELVARIA.AuthorPoint.Lite
                     serverWebResponse.Close();
                     serverWebRequest.Abort();
                     exceptionLog.WriteLog(commonFields.LogFilePath, webException.Message);
-                    updatesConnectionMessage = "You cannot upload your presentations at the moment as the server is not responding.";
+                    serverConnectionMessage = "You cannot upload your presentations at the moment as the server is not responding.";
                     this.Refresh();
                     // internet is working so only service is down
                     return false;
@@ -485,26 +485,26 @@ namespace SELVARIA.AuthorPoint.Lite
                     // a firewall or server problem, No points to missing internet access.
                     if (MessageBox.Show("Please verify your Internet connection.\nIs it working fine ?", "Upload and Share", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                     {
-                        updatesConnectionMessage = "The server is not responding or System Firewall / Security settings \r\n on the network does not allow access to " + serverName + ".\r\n Please contact your System administrator.";
+                        serverConnectionMessage = "The server is not responding or System Firewall / Security settings \r\n on the network does not allow access to " + serverName + ".\r\n Please contact your System administrator.";
                         return false;
                     }
                     else
                     {
-                        updatesConnectionMessage = "You need Internet access to upload your presentations online.";
+                        serverConnectionMessage = "You need Internet access to upload your presentations online.";
                         return false;
                     }
                 }
                 catch (Exception e)
                 {
                     exceptionLog.WriteLog(commonFields.LogFilePath, e.Message);
-                    updatesConnectionMessage = "You cannot upload your presentations at the moment as the server is not responding.";
+                    serverConnectionMessage = "You cannot upload your presentations at the moment as the server is not responding.";
                     return false;
                 }
             }
             catch (Exception e)
             {
                 exceptionLog.WriteLog(commonFields.LogFilePath, e.Message);
-                updatesConnectionMessage = "The server is not responding or System Firewall / Security settings \r\n on the network does not allow access to " + serverName + ".\r\n Please contact your System administrator.";
+                serverConnectionMessage = "The server is not responding or System Firewall / Security settings \r\n on the network does not allow access to " + serverName + ".\r\n Please contact your System administrator.";
                 return false;
             }
             finally
@@ -557,37 +557,37 @@ namespace SELVARIA.AuthorPoint.Lite
                 // up by one for animations, for audio, and for an existing authorSTREAM upload, so
                 // the highest value is 4. For example, animations plus audio gives 3, and with an
                 // authorSTREAM upload as well gives 4.
-                int fileType = 1;
+                int presentationStatus = 1;
                   
                     if (selectedThumbnailForUpload.GetPresentationInfo.hasAnimations)
                     {
-                        fileType = 2;  
+                        presentationStatus = 2;  
                     }
                     if (selectedThumbnailForUpload.GetPresentationInfo.hasAudio)
                     {
-                        if (fileType == 1)
+                        if (presentationStatus == 1)
                         {
-                            fileType = 2;
+                            presentationStatus = 2;
                         }
                         else
-                            fileType = 3;
+                            presentationStatus = 3;
                     }
                     if(selectedThumbnailForUpload.GetPresentationInfo.isUploadedOnaS)
                     {                            
-                        switch (fileType)
+                        switch (presentationStatus)
                         {
                             case 1:
-                                fileType = 2;
+                                presentationStatus = 2;
                                 break;
                             case 2:
-                                fileType = 3;
+                                presentationStatus = 3;
                                 break;
                             case 3:
-                                fileType = 4;
+                                presentationStatus = 4;
                                 break;
                         }
                     }
-                    selectedThumbnailForUpload.UpdateStatusWiziq(fileType);
+                    selectedThumbnailForUpload.UpdateStatusWiziq(presentationStatus);
 
                     // The settings pane shows the new link only when the uploaded presentation is
                     // the one currently selected.
@@ -719,7 +719,7 @@ namespace SELVARIA.AuthorPoint.Lite
         private void backgroundWorkerObject_DoWork(object sender, DoWorkEventArgs e)
         {
             // The alert window is made on the UI thread: making a window here races the UI's drawing.
-            this.Invoke(new MethodInvoker(delegate { updatesOption = new aGAlert(); }));
+            this.Invoke(new MethodInvoker(delegate { updatesAlert = new aGAlert(); }));
             string updatesOptionSetting = "";
             // The stored setting is consulted only for automatic checks. A manual check forces
             // "yes". Any value other than "yes" skips the check.
@@ -736,7 +736,7 @@ namespace SELVARIA.AuthorPoint.Lite
             {
                 case "yes":
                     {
-                        updatesOption.CheckForAlerts();
+                        updatesAlert.CheckForAlerts();
                         break;
                     }
                 case "no":
@@ -750,12 +750,12 @@ namespace SELVARIA.AuthorPoint.Lite
         {
             try
             {
-                if (updatesOption.IsAlertAvailable)
+                if (updatesAlert.IsAlertAvailable)
                 {
                     // Places the alert at the bottom-right of the primary screen's working area, 5
                     // pixels in from the edge and lifted by the status strip height.
-                    updatesOption.Location = new Point(Screen.PrimaryScreen.WorkingArea.Right - (int)updatesOption.AlertWidth - 5, Screen.PrimaryScreen.WorkingArea.Bottom - statusStrip.Height - 5);
-                    updatesOption.Show(this);
+                    updatesAlert.Location = new Point(Screen.PrimaryScreen.WorkingArea.Right - (int)updatesAlert.AlertWidth - 5, Screen.PrimaryScreen.WorkingArea.Bottom - statusStrip.Height - 5);
+                    updatesAlert.Show(this);
                 }
                 else
                 {
@@ -763,7 +763,7 @@ namespace SELVARIA.AuthorPoint.Lite
                     {
                         // A "no updates" or "offline" result is reported only for a manual check.
                         // Automatic checks stay silent.
-                        if (updatesOption.IsConnectedToInternet)
+                        if (updatesAlert.IsConnectedToInternet)
                                 MessageBox.Show("You are using latest version of aP Lite.", "Updates", MessageBoxButtons.OK, MessageBoxIcon.Information);
                             else
                                 MessageBox.Show("You are not connected to internet or the server is not responding at the moment.", "Updates", MessageBoxButtons.OK, MessageBoxIcon.Information);
@@ -829,21 +829,21 @@ namespace SELVARIA.AuthorPoint.Lite
                     }
                 }
 
-                int renamepwdWindow;
+                int uploadShareWindow;
                 // Closing is blocked while an "Upload and Share" window is open, and that window
                 // is brought to the front. Show command 9 restores it from minimized and 5 shows
                 // it as it is.
-                if (FindUploadShare("Upload and Share", out renamepwdWindow))
+                if (FindUploadShare("Upload and Share", out uploadShareWindow))
                 {
                     this.Focus();
                     MessageBox.Show("Upload and Share window is currently open. \r\nClose this window before you exit the application.", "Close window !", MessageBoxButtons.OK, MessageBoxIcon.Information);
                     e.Cancel = true;
-                    SetForegroundWindow(renamepwdWindow);
-                    if (IsIconic(renamepwdWindow))
+                    SetForegroundWindow(uploadShareWindow);
+                    if (IsIconic(uploadShareWindow))
                     {
-                        ShowWindow(renamepwdWindow, 9);
+                        ShowWindow(uploadShareWindow, 9);
                     }
-                    else ShowWindow(renamepwdWindow, 5);
+                    else ShowWindow(uploadShareWindow, 5);
                 }
             }
             catch { }

@@ -34,7 +34,7 @@ namespace SELVARIA.AuthorPoint.Lite
 
                     // This defaults to true so that a presentation edited only in its properties
                     // skips reconversion and goes straight to the XML update below.
-                    bool flag = true;
+                    bool converted = true;
                     // This stays empty unless a reconversion ran. The empty value is what the
                     // file-copy and delete step checks before it runs.
                     string targetFolder = "";
@@ -76,24 +76,24 @@ namespace SELVARIA.AuthorPoint.Lite
                             switch (presentationInfoObj.presentationAudioQuality.ToLower())
                             {
                                 case "very low":
-                                    flag = pptConvertor.ConvertPPT2Flash(pptFilePathToSave, targetFolder, true, SELVARIA.SDK07.PPT2FlashConvertor.PPT2Flash.AudioQualitySettings.VeryLow, null);
+                                    converted = pptConvertor.ConvertPPT2Flash(pptFilePathToSave, targetFolder, true, SELVARIA.SDK07.PPT2FlashConvertor.PPT2Flash.AudioQualitySettings.VeryLow, null);
                                     break;
                                 case "medium":
-                                    flag = pptConvertor.ConvertPPT2Flash(pptFilePathToSave, targetFolder, true, SELVARIA.SDK07.PPT2FlashConvertor.PPT2Flash.AudioQualitySettings.High, null);
+                                    converted = pptConvertor.ConvertPPT2Flash(pptFilePathToSave, targetFolder, true, SELVARIA.SDK07.PPT2FlashConvertor.PPT2Flash.AudioQualitySettings.High, null);
                                     break;
                                 case "high":
-                                    flag = pptConvertor.ConvertPPT2Flash(pptFilePathToSave, targetFolder, true, SELVARIA.SDK07.PPT2FlashConvertor.PPT2Flash.AudioQualitySettings.VeryHigh, null);
+                                    converted = pptConvertor.ConvertPPT2Flash(pptFilePathToSave, targetFolder, true, SELVARIA.SDK07.PPT2FlashConvertor.PPT2Flash.AudioQualitySettings.VeryHigh, null);
                                     break;
                                 case "low":
-                                    flag = pptConvertor.ConvertPPT2Flash(pptFilePathToSave, targetFolder, true, SELVARIA.SDK07.PPT2FlashConvertor.PPT2Flash.AudioQualitySettings.Low, null);
+                                    converted = pptConvertor.ConvertPPT2Flash(pptFilePathToSave, targetFolder, true, SELVARIA.SDK07.PPT2FlashConvertor.PPT2Flash.AudioQualitySettings.Low, null);
                                     break;
                                 // "exclude" uses the overload without an audio setting and passes
                                 // false, so the deck is converted without audio.
                                 case "exclude":
-                                    flag = pptConvertor.ConvertPPT2Flash(pptFilePathToSave, targetFolder, false, null);
+                                    converted = pptConvertor.ConvertPPT2Flash(pptFilePathToSave, targetFolder, false, null);
                                     break;
                                 default:
-                                    flag = pptConvertor.ConvertPPT2Flash(pptFilePathToSave, targetFolder, true, SELVARIA.SDK07.PPT2FlashConvertor.PPT2Flash.AudioQualitySettings.Low, null);
+                                    converted = pptConvertor.ConvertPPT2Flash(pptFilePathToSave, targetFolder, true, SELVARIA.SDK07.PPT2FlashConvertor.PPT2Flash.AudioQualitySettings.Low, null);
                                     break;
                             }
                             // From here on, targetFolder means the folder that holds the converted
@@ -104,40 +104,40 @@ namespace SELVARIA.AuthorPoint.Lite
                         }
                         // When conversion reports failure, the slide copy and every XML update for
                         // this presentation are skipped, and the edited flag stays set further down.
-                        if (flag)
+                        if (converted)
                         {
                             saveChangesBackgroundWorker.ReportProgress(progressValue++);
                             if (targetFolder != "")
                             {
                                 saveChangesBackgroundWorker.ReportProgress(progressValue++);
                                 DirectoryInfo presentationDirectoryInfo = new DirectoryInfo(targetFolder);
-                                foreach (FileInfo fenumeration in presentationDirectoryInfo.GetFiles())
+                                foreach (FileInfo convertedFile in presentationDirectoryInfo.GetFiles())
                                 {
                                     // Only .swf files and Slides.Xml are copied into Slides, and
                                     // only when the name starts with "Slide", "slide" or
                                     // "transition" (case-insensitive for transition). Slides.Xml
                                     // passes the "Slides" prefix test. Other .swf files are left
                                     // behind and go away with the folder delete.
-                                    if (fenumeration.Name.ToLower().EndsWith(".swf") || fenumeration.Name.Equals("Slides.Xml", StringComparison.CurrentCultureIgnoreCase))
+                                    if (convertedFile.Name.ToLower().EndsWith(".swf") || convertedFile.Name.Equals("Slides.Xml", StringComparison.CurrentCultureIgnoreCase))
                                     {
                                         saveChangesBackgroundWorker.ReportProgress(progressValue++);
                                         // The overwrite flag replaces slide files from an earlier
                                         // conversion. Copying fails if the Slides folder does not
                                         // exist.
-                                        if (fenumeration.Name.StartsWith("Slide") || fenumeration.Name.StartsWith("slide"))
-                                            File.Copy(fenumeration.FullName, presentationInfoObj.presentationPath + "\\Slides\\" + fenumeration.Name, true);
-                                        else if (fenumeration.Name.ToLower().StartsWith("transition"))
+                                        if (convertedFile.Name.StartsWith("Slide") || convertedFile.Name.StartsWith("slide"))
+                                            File.Copy(convertedFile.FullName, presentationInfoObj.presentationPath + "\\Slides\\" + convertedFile.Name, true);
+                                        else if (convertedFile.Name.ToLower().StartsWith("transition"))
                                         {
-                                            File.Copy(fenumeration.FullName, presentationInfoObj.presentationPath + "\\Slides\\" + fenumeration.Name, true);
+                                            File.Copy(convertedFile.FullName, presentationInfoObj.presentationPath + "\\Slides\\" + convertedFile.Name, true);
                                         }
                                     }
-                                    else if (fenumeration.Name.Equals("authorpresentation.xml", StringComparison.CurrentCultureIgnoreCase)
-                                        || fenumeration.Name.Equals("presentationinfo.xml", StringComparison.CurrentCultureIgnoreCase)
-                                        || fenumeration.Name.Equals("conversionlog.txt", StringComparison.CurrentCultureIgnoreCase)
-                                        || fenumeration.Name.Equals("conversionreport.txt", StringComparison.CurrentCultureIgnoreCase))
+                                    else if (convertedFile.Name.Equals("authorpresentation.xml", StringComparison.CurrentCultureIgnoreCase)
+                                        || convertedFile.Name.Equals("presentationinfo.xml", StringComparison.CurrentCultureIgnoreCase)
+                                        || convertedFile.Name.Equals("conversionlog.txt", StringComparison.CurrentCultureIgnoreCase)
+                                        || convertedFile.Name.Equals("conversionreport.txt", StringComparison.CurrentCultureIgnoreCase))
                                     { if (Directory.Exists(Directory.GetParent(presentationInfoObj.presentationPath) + "\\PowerPoint\\")) 
-                                        File.Copy(fenumeration.FullName, Directory.GetParent(presentationInfoObj.presentationPath) + "\\PowerPoint\\" + fenumeration.Name, true);
-                                    else  File.Copy(fenumeration.FullName, presentationInfoObj.presentationPath + "\\PowerPoint\\" +  fenumeration.Name, true);
+                                        File.Copy(convertedFile.FullName, Directory.GetParent(presentationInfoObj.presentationPath) + "\\PowerPoint\\" + convertedFile.Name, true);
+                                    else  File.Copy(convertedFile.FullName, presentationInfoObj.presentationPath + "\\PowerPoint\\" +  convertedFile.Name, true);
                                     }
                                 }
                                 // Deleting the temporary conversion folder is best effort. A
@@ -823,9 +823,9 @@ namespace SELVARIA.AuthorPoint.Lite
                         }
                         // This is cleared only when conversion succeeded or was not needed. Edits
                         // whose conversion failed were not written, so they stay for the next save.
-                        if (!flag)
+                        if (!converted)
                             exceptionLog.WriteLog(commonFields.LogFilePath, "Conversion failed, changes not saved-----\r\n");
-                        presentationInfoObj.edited = !flag;
+                        presentationInfoObj.edited = !converted;
                     }
                 }
 

@@ -33,8 +33,8 @@ namespace SELVARIA.AuthorPoint.Lite
         private string currentPresentationSelected = "";
         private string authorstreamUsers = "";
         private string wiziqUsers = "";
-        private aGAlert updatesOption  = null;
-        private Thread sharePowerPointThread = null;
+        private aGAlert updatesAlert  = null;
+        private Thread uploadShareThread = null;
         private Hashtable slidesInSelectedPresentation;
         private PresentationThumbnail selectedPresentationControl;
         private Common.PresenationsInfo selectedPresentation;
@@ -49,10 +49,10 @@ namespace SELVARIA.AuthorPoint.Lite
         private bool mainFormIsActive = true;
         private int progressValue = 0;
         int frameRate = 20;
-        private QuickStart tempObject = null;
+        private QuickStart quickStartWindow = null;
         private string presentationBeingSaved="";
         private Options optionsObject=null;
-        private string updatesConnectionMessage = "";
+        private string serverConnectionMessage = "";
         private string currentUserName;
         private string currentUserPassword;
         private string usersList;
@@ -238,10 +238,10 @@ namespace SELVARIA.AuthorPoint.Lite
             }
             if (commonFields.ShowQuickStart)
             {
-                tempObject = new QuickStart();
-                tempObject.ShowWindowsEvent += new QuickStart.ShowWindows(tempObject_ShowWindowsEvent);
-                tempObject.QuickStartOptionChangedEvent += new QuickStart.QuickStartOptionChanged(tempObject_QuickStartOptionChangedEvent);
-                tempObject.Show(this);
+                quickStartWindow = new QuickStart();
+                quickStartWindow.ShowWindowsEvent += new QuickStart.ShowWindows(quickStartWindow_ShowWindowsEvent);
+                quickStartWindow.QuickStartOptionChangedEvent += new QuickStart.QuickStartOptionChanged(quickStartWindow_QuickStartOptionChangedEvent);
+                quickStartWindow.Show(this);
             }
         }
 
@@ -275,7 +275,7 @@ namespace SELVARIA.AuthorPoint.Lite
         #endregion
 
         #region Events that are invoked as a result of actions in PresentationThumbnais and SlideThumnails
-        void tempObject_ShowWindowsEvent(string windowName)
+        void quickStartWindow_ShowWindowsEvent(string windowName)
         {
             switch (windowName)
             {
@@ -299,7 +299,7 @@ namespace SELVARIA.AuthorPoint.Lite
             }
         }
 
-        void tempObject_QuickStartOptionChangedEvent(bool quickStartValue)
+        void quickStartWindow_QuickStartOptionChangedEvent(bool quickStartValue)
         {
             commonFields.ShowQuickStart = quickStartValue;
         }
@@ -426,7 +426,7 @@ namespace SELVARIA.AuthorPoint.Lite
                         openWaitDialog.ShouldCloseNow = true;
                         this.Invoke(updateStatusObject, "uploadandsharetoolstrip", "");
                         this.Invoke(updateStatusObject, "logintoolstrip", "hide");
-                        MessageBox.Show(updatesConnectionMessage, "Upload and Share", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                        MessageBox.Show(serverConnectionMessage, "Upload and Share", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                     }
                 }
                 else
@@ -454,9 +454,9 @@ namespace SELVARIA.AuthorPoint.Lite
             if (!FindWindow("Upload and Share"))
             {
                 openWaitDialog = new WaitDialog();
-                sharePowerPointThread = new Thread(new ThreadStart(UploadAndShareOnline));
-                sharePowerPointThread.SetApartmentState(ApartmentState.STA);
-                openWaitDialog.Shown += delegate { sharePowerPointThread.Start(); };
+                uploadShareThread = new Thread(new ThreadStart(UploadAndShareOnline));
+                uploadShareThread.SetApartmentState(ApartmentState.STA);
+                openWaitDialog.Shown += delegate { uploadShareThread.Start(); };
                 openWaitDialog.ShowDialog();
             }
             else
@@ -699,7 +699,7 @@ namespace SELVARIA.AuthorPoint.Lite
                     openWaitDialog.ShouldCloseNow = true;
                     this.Invoke(updateStatusObject, "uploadandsharetoolstrip", "");
                     this.Invoke(updateStatusObject, "logintoolstrip", "hide");
-                    MessageBox.Show(updatesConnectionMessage, "Upload and Share", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                    MessageBox.Show(serverConnectionMessage, "Upload and Share", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 }
 
             }
@@ -748,11 +748,11 @@ namespace SELVARIA.AuthorPoint.Lite
 
                     openWaitDialog = new WaitDialog();
                     // starting new thread
-                    sharePowerPointThread = new Thread(new ThreadStart(SignInThread));
-                    sharePowerPointThread.IsBackground = true;
-                    sharePowerPointThread.SetApartmentState(ApartmentState.STA);
+                    uploadShareThread = new Thread(new ThreadStart(SignInThread));
+                    uploadShareThread.IsBackground = true;
+                    uploadShareThread.SetApartmentState(ApartmentState.STA);
 
-                    openWaitDialog.Shown += delegate { sharePowerPointThread.Start(); };
+                    openWaitDialog.Shown += delegate { uploadShareThread.Start(); };
 
                     openWaitDialog.ShowDialog();
                 }

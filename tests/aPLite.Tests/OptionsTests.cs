@@ -142,7 +142,7 @@ namespace SELVARIA.AuthorPoint.Lite.Tests
             using (Harness.StartServers())
             {
                 Main main = Fresh(false);
-                Assert.True(Harness.Get<aGAlert>(main, "updatesOption").IsConnectedToInternet);
+                Assert.True(Harness.Get<aGAlert>(main, "updatesAlert").IsConnectedToInternet);
                 InOptions(main, 2, delegate (Form options)
                 {
                     Press(options, "updatesCheckBox");
@@ -150,7 +150,7 @@ namespace SELVARIA.AuthorPoint.Lite.Tests
                 });
                 main.Close();
                 main = Start();
-                Assert.False(Harness.Get<aGAlert>(main, "updatesOption").IsConnectedToInternet);
+                Assert.False(Harness.Get<aGAlert>(main, "updatesAlert").IsConnectedToInternet);
                 main.Close();
             }
         }

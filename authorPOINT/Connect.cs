@@ -68,7 +68,7 @@ namespace authorPOINT
         #region selriRel Variables
         bool showHideUpgrade = true;
         string version;
-        bool showUserValidationPanel = Boolean.Parse("False");
+        bool showUserValidationPanel = false;
         string userName = "";
         string userPassword = "";
         string serverConnectionMessage = "";
@@ -682,9 +682,9 @@ namespace authorPOINT
 
                      for (int userNum = 0; userNum < allUsers.Length; userNum++)
                      {
-                         if (!listofUsers.ContainsKey(allUsers[userNum].ToString()))
+                         if (!listofUsers.ContainsKey(allUsers[userNum]))
                          {
-                             listofUsers.Add(allUsers[userNum].ToString(), configSettings.GetConfigSettings((allUsers[userNum].ToString()) + appendValue));
+                             listofUsers.Add(allUsers[userNum], configSettings.GetConfigSettings(allUsers[userNum] + appendValue));
                          }
                      }
                  }

@@ -47,7 +47,7 @@ namespace SELVARIA.AuthorPoint.Lite
                     // The Import window reports conversion progress through the main form's own
                     // progress bar and status label.
                     importWindow.ConvertProgressBar = progressBar;
-                    importWindow.ConvertStatusBar = (ToolStripLabel)dummyToolStripStatusLabel;
+                    importWindow.ConvertStatusBar = dummyToolStripStatusLabel;
                     importWindow.SetCommonFields = commonFields; //setting Common fields in Import screen
                     importWindow.Show(this);
                 }
@@ -429,7 +429,7 @@ namespace SELVARIA.AuthorPoint.Lite
 
         private void optionsToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            optionsObject = new Options((short)0);
+            optionsObject = new Options(0);
             optionsObject.SetCommonFields = commonFields;
             optionsObject.FormClosed += new FormClosedEventHandler(optionsObject_FormClosed);
             optionsObject.ShowDialog();

@@ -254,8 +254,7 @@ namespace SELVARIA.AuthorPoint.Lite
 
                 for (int i = count; i < latestAccessedPresentations.Count; i++)
                 {
-                    Common.PresenationsInfo presentation = new Common.PresenationsInfo();
-                    presentation = (Common.PresenationsInfo)latestAccessedPresentations.GetByIndex(i);
+                    Common.PresenationsInfo presentation = (Common.PresenationsInfo)latestAccessedPresentations.GetByIndex(i);
                     PresentationThumbnail newThumb = new PresentationThumbnail(presentation, ref commonFields);
                     newThumb.PresentationClickedEvent += new PresentationThumbnail.PresentationClicked(newThumb_PresentationClickedEvent);
                     newThumb.Name = presentation.presentationPath;
@@ -364,7 +363,7 @@ namespace SELVARIA.AuthorPoint.Lite
                 }
                 selectedPresentationControls.Clear();
                 selectedPresentationInfoStructures.Clear();
-                lastClickedPresentation = selectedPresentationControl = (PresentationThumbnail)sender;
+                lastClickedPresentation = selectedPresentationControl = sender;
                 viewToolStripButton.Enabled = true;
                 viewToolStripMenuItem.Enabled = true;
                 selectedPresentationControl.SetSelectionBackGround(false);
@@ -609,7 +608,7 @@ namespace SELVARIA.AuthorPoint.Lite
                             // Slides are keyed by their id string; a repeated id makes
                             // Hashtable.Add throw and the whole load fails through the rethrow
                             // below.
-                            slidesInSelectedPresentation.Add((slide.Attributes["id"].Value).ToString(), slideProperties);
+                            slidesInSelectedPresentation.Add(slide.Attributes["id"].Value, slideProperties);
                         }
                     }
                     SetThumbnails();
@@ -679,7 +678,7 @@ namespace SELVARIA.AuthorPoint.Lite
                         {
                             selectedSlideControl.SetSelectionBackGround(true);
                         }
-                        selectedSlideControl = (SlideThumbnail)firstControl;
+                        selectedSlideControl = firstControl;
                         exceptionLog.Description = "3";
                         exceptionLog.WriteLog(commonFields.LogFilePath, "Line 888");
                         // The first slide is only auto-clicked once the form is visible.
@@ -704,7 +703,7 @@ namespace SELVARIA.AuthorPoint.Lite
             {
                 this.selectedSlideControl.SetSelectionBackGround(true);
             }
-            this.selectedSlideControl = (SlideThumbnail)sender;
+            this.selectedSlideControl = sender;
             this.selectedSlideControl.SetSelectionBackGround(false);
             this.slidesFlowLayoutPanel.ScrollControlIntoView(selectedSlideControl);
             this.selectedSlide.LoadFirstTime = false;

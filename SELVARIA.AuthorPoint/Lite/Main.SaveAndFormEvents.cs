@@ -79,7 +79,7 @@ namespace SELVARIA.AuthorPoint.Lite
 
         /// <summary>
         /// Formats a millisecond count as "hh:mm:ss". For example 3725000 gives "01:02:05".
-        /// Milliseconds are computed but dropped from the result. Whole days are ignored, so
+        /// Milliseconds are dropped from the result. Whole days are ignored, so
         /// 90000000 (25 hours) gives "01:00:00".
         /// </summary>
         private String ConvertMilliSecondsToString(long milliSeconds)
@@ -93,7 +93,6 @@ namespace SELVARIA.AuthorPoint.Lite
                 string hours = durationTimeSpan.Hours.ToString();
                 string minutes = durationTimeSpan.Minutes.ToString();
                 string seconds = durationTimeSpan.Seconds.ToString();
-                string milliseconds = durationTimeSpan.Milliseconds.ToString();
                 // Each part is padded to two digits by hand. A value that already has two digits
                 // is left unchanged.
                 if (hours.Length == 1)
@@ -624,7 +623,7 @@ namespace SELVARIA.AuthorPoint.Lite
             catch (Exception exc)
             {
                 exceptionLog.WriteLog(commonFields.LogFilePath, "Cannot delete presentation in Main class.Exclamation Message : " + exc.ToString() + "\r\n");
-                MessageBox.Show(exc.Message.ToString());
+                MessageBox.Show(exc.Message);
             }
         }
 

@@ -643,8 +643,8 @@ namespace SELVARIA.AuthorPoint.Lite
                                 // totaltime is in seconds and is converted to whole milliseconds,
                                 // so "12.5" becomes 12500. A non-numeric value throws.
                                 int timeInt = Convert.ToInt32(Convert.ToDouble(propertyNode.InnerText.Trim()) * 1000);
-                                presentationInfoObj.duration = (ConvertMilliSecondsToString(timeInt)).ToString();
-                                ((PresentationThumbnail)(currentPresentationObject)).SetTimings(presentationInfoObj.duration.Substring(3));
+                                presentationInfoObj.duration = ConvertMilliSecondsToString(timeInt);
+                                currentPresentationObject.SetTimings(presentationInfoObj.duration.Substring(3));
                                 arrivalTime = presentationInfoObj.duration;
                             }
                             // This runs even when totaltime or navigationonclick is missing, with
@@ -721,8 +721,8 @@ namespace SELVARIA.AuthorPoint.Lite
                                         int time = Convert.ToInt32((Convert.ToDouble(slideInfoNode.SelectSingleNode("totalframes").InnerText.Trim()) / Convert.ToDouble(20)) * 1000);
                                         // The time node must already exist on the slide, because
                                         // it is not created here.
-                                        slideNode.SelectSingleNode("time").InnerText = ConvertMilliSecondsToString(time).ToString();
-                                        timingsHash.Add(k, (slideNode.SelectSingleNode("time").InnerText.Substring(3)).ToString());
+                                        slideNode.SelectSingleNode("time").InnerText = ConvertMilliSecondsToString(time);
+                                        timingsHash.Add(k, slideNode.SelectSingleNode("time").InnerText.Substring(3));
                                     }
                                     if (slideInfoNode.SelectSingleNode("animations") != null)
                                     {
@@ -797,8 +797,7 @@ namespace SELVARIA.AuthorPoint.Lite
                             {
                                 if (timingsHash != null && timingsHash.Count > 0)
                                 {
-                                    Control[] panelSlides = new Control[currentPresentationObject.GetPresentationInfo.slideObjects.Length];
-                                    panelSlides = currentPresentationObject.GetPresentationInfo.slideObjects;
+                                    Control[] panelSlides = currentPresentationObject.GetPresentationInfo.slideObjects;
                                     for (int currentSlideNumber = 0; currentSlideNumber < panelSlides.Length; currentSlideNumber++)
                                     {
                                         SlideThumbnail slideThumbnail = (SlideThumbnail)panelSlides[currentSlideNumber];

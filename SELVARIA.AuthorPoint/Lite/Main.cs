@@ -365,9 +365,9 @@ namespace SELVARIA.AuthorPoint.Lite
                 {
                     foreach (string uploadUserName in usersList.Split(','))
                     {
-                        if (!listofUsers.ContainsKey(uploadUserName.ToString()))
+                        if (!listofUsers.ContainsKey(uploadUserName))
                         {
-                            listofUsers.Add(uploadUserName.ToString(), configSettings.GetConfigSettings(uploadUserName.ToString() + appendValue));
+                            listofUsers.Add(uploadUserName, configSettings.GetConfigSettings(uploadUserName + appendValue));
                         }
                     }
                 }

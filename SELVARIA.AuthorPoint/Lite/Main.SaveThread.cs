@@ -546,7 +546,7 @@ namespace SELVARIA.AuthorPoint.Lite
                                     double presentationLogoWidthTemp = 0;
                                     double presentationLogoHeightTemp = 0;
                                     commonFields.ScaleImage(presenterInfo.presenterLogo, presentationInfoObj.presentationPath + "\\Images\\PL.jpg",
-                                                           55, 200, ref presentationLogoWidthTemp, ref presentationLogoHeightTemp);
+                                                           logoHeight, logoWidth, ref presentationLogoWidthTemp, ref presentationLogoHeightTemp);
                                     xmlNode.InnerText = "Images/PL.jpg";
                                     presenterInfo.presenterLogoWidth = presentationLogoWidthTemp.ToString();
                                     presenterInfo.presenterLogoHeight = presentationLogoHeightTemp.ToString();
@@ -715,10 +715,10 @@ namespace SELVARIA.AuthorPoint.Lite
                                     if (slideInfoNode.SelectSingleNode("totalframes") != null && slideNode.SelectSingleNode("totalframes") != null)
                                     {
                                         slideNode.SelectSingleNode("totalframes").InnerText = slideInfoNode.SelectSingleNode("totalframes").InnerText.Trim();
-                                        // Slide time is derived from the frame count at a fixed 20
-                                        // frames per second, not from frameRate. For example, 150
-                                        // frames gives 150 / 20 * 1000 = 7500 ms.
-                                        int time = Convert.ToInt32((Convert.ToDouble(slideInfoNode.SelectSingleNode("totalframes").InnerText.Trim()) / Convert.ToDouble(20)) * 1000);
+                                        // Slide time is derived from the frame count at frameRate,
+                                        // the rate the converter was given. For example, 150 frames
+                                        // at 20 frames per second gives 150 / 20 * 1000 = 7500 ms.
+                                        int time = Convert.ToInt32((Convert.ToDouble(slideInfoNode.SelectSingleNode("totalframes").InnerText.Trim()) / Convert.ToDouble(frameRate)) * 1000);
                                         // The time node must already exist on the slide, because
                                         // it is not created here.
                                         slideNode.SelectSingleNode("time").InnerText = ConvertMilliSecondsToString(time);

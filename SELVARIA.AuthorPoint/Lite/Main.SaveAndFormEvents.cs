@@ -286,7 +286,7 @@ namespace SELVARIA.AuthorPoint.Lite
             }
         }
 
-        #region PinnedFooterRegion
+        #region Form Activation and Key Events
 
         private void Main_Activated(object sender, EventArgs e)
         {
